@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class golemStone : monster 
+{
+	public golemStone()
+	{
+		
+	}
+}
