@@ -379,6 +379,7 @@ void OnEnable(){
 		Messenger.Broadcast<bool>("gamePaused",false);
 		Messenger.AddListener("AddKey",AddKey);
 		Messenger.CoAddListener("restartGame",restartGame);
+		Messenger.AddListener("calculateOver",gameState.Instance.calculateOver);
 	}
 void OnDisable(){
 		if(Messenger.eventTable.ContainsKey("AddKey"))

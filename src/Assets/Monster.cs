@@ -1112,7 +1112,7 @@ public class monster : baseObject {
                 }
                 for(int i = 0; i < gameState.Instance.inventory_loot.Count; i ++)
                 {
-                         if(gameState.Instance.inventory_loot[i].state == btn_baseLoot.STATE.none)
+                         if(gameState.Instance.inventory_loot[i].state == btn_baseLoot.STATE.opened)
                          {
                                  return true;
                          }

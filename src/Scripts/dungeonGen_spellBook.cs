@@ -108,7 +108,7 @@ public class spellBook : baseObject {
 		for( int i= 0;i < gameState.Instance.inventory_spells.Count; i++){
 			if(gameState.Instance.inventory_spells[i].state == btn_baseLoot.STATE.filled && gameState.Instance.inventory_spells[i]._item.type == _item.type){
 				return true;
-			}else if(gameState.Instance.inventory_spells[i].state == btn_baseLoot.STATE.empty){
+			}else if(gameState.Instance.inventory_spells[i].state == btn_baseLoot.STATE.opened){
 				return true;
 			}
 		}
@@ -120,7 +120,7 @@ public class spellBook : baseObject {
 		List<string> lootArray = new List<string>();
 		
 		foreach (item_loot _loot in temp.Values) {
-			if(_loot.loot_type == item.LOOT_TYPE.spell ){
+			if(_loot.loot_type == item.LOOT_TYPE.scroll ){
 				lootArray.Add(_loot.nameID);
 			}
 		}

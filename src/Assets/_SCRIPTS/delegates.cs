@@ -1,4 +1,3 @@
-public delegate int attackDelegate(int val);
 
 public delegate string CallbackSTRING();
 public delegate string CallbackSTRING<T>(T arg1);
@@ -12,10 +11,8 @@ public delegate void Callback<T, U, V, S>(T arg1, U arg2, V arg3, S arg4);
 public delegate void monsterEvents();
 public delegate void eventDelegate();
 public delegate void heroMoveDelegate();
-public delegate void monsterEventDelegate();
 public delegate void heroWeaponDelegate<monster>(monster arg1);
 
-public delegate System.Collections.IEnumerator monsterDelegate();
 
 public delegate System.Collections.IEnumerator CallbackDel();
 public delegate int CallbackINT();

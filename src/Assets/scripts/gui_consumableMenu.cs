@@ -65,7 +65,7 @@ public class gui_consumableMenu : MonoBehaviour {
     runeName.Commit ();
 
     string _description = string.Empty;
-    _description = this._item.descriptionID.Replace("#VAL", _item.val.ToString ());
+    _description = this._item.descriptionID.Replace("#VAL", _item.damageValue.ToString ());
     descText.text = _description;
     descText.Commit ();
 

@@ -38,7 +38,7 @@ public class hero_assassin : hero {
         int totalDamage = dungeonManager.use.swordAmount;
 
         if (enemy.monsterName == monster.MONSTERNAME.black_knight) {
-            totalDamage = Mathf.CeilToInt(totalDamage / 2);
+            totalDamage = Mathf.CeilToInt(totalDamage / 2f);
         }
 
         foreach (monster m in dungeonManager.use.activeMobs.Values) {
@@ -101,7 +101,7 @@ public class hero_assassin : hero {
         int totalDamage = dungeonManager.use.swordAmount;
 
         if (enemy.monsterName == monster.MONSTERNAME.black_knight) {
-            totalDamage = Mathf.CeilToInt(totalDamage / 2);
+            totalDamage = Mathf.CeilToInt(totalDamage / 2f);
         }
 
         foreach (monster m in dungeonManager.use.activeMobs.Values) {

@@ -55,7 +55,7 @@ public class hero_brewer : hero {
         int totalDamage = dungeonManager.use.swordAmount + beerInFace_ability(enemy);
 
         if (enemy.monsterName == monster.MONSTERNAME.black_knight) {
-            totalDamage = Mathf.CeilToInt(totalDamage / 2);
+            totalDamage = Mathf.CeilToInt(totalDamage / 2f);
         }
 
         foreach (monster m in dungeonManager.use.activeMobs.Values) {

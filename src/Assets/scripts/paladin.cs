@@ -116,7 +116,7 @@ public class paladin : hero {
         int totalDamage = dungeonManager.use.swordAmount + holyStrike(enemy);
 
         if (enemy.monsterName == monster.MONSTERNAME.black_knight) {
-            totalDamage = Mathf.CeilToInt(totalDamage / 2);
+            totalDamage = Mathf.CeilToInt(totalDamage / 2f);
         }
 
         foreach (monster m in dungeonManager.use.activeMobs.Values) {
@@ -171,7 +171,7 @@ public class paladin : hero {
         int totalDamage = dungeonManager.use.swordAmount + holyStrike(enemy);
 
         if (enemy.monsterName == monster.MONSTERNAME.black_knight) {
-            totalDamage = Mathf.CeilToInt(totalDamage / 2);
+            totalDamage = Mathf.CeilToInt(totalDamage / 2f);
         }
 
         foreach (monster m in dungeonManager.use.activeMobs.Values) {

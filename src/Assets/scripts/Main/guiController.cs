@@ -310,7 +310,7 @@ public class guiController : MonoBehaviour {
 		case CURTYPE.coins:
 			initAmount = dungeonManager.use.goldAmount;
 			dungeonManager.use.goldAmount+=amount;
-			achieveState.instance.coinTOTAL +=amount;
+			achieveState.Instance.coinTOTAL +=amount;
 			_amount = dungeonManager.use.goldAmount;
 			break;
 		case CURTYPE.blueCrystalls:
@@ -500,7 +500,7 @@ public class guiController : MonoBehaviour {
 	}
 	public InventoryCell GetFreeCell(item_loot _item){
 		foreach (InventoryCell item in gameState.Instance.actionBarCells){
-			if (item.state == InventoryCell.STATE.empty){
+			if (item.state == InventoryCell.STATE.opened){
 				return item;
 			}
 			if (item.state == InventoryCell.STATE.filled && item._item.type == _item.type){
@@ -590,7 +590,7 @@ public class guiController : MonoBehaviour {
 
 	public void AddLoot(item_loot _item){
 		foreach (inv_loot item in gameState.Instance.inventory_loot) {
-			if (item.state == btn_weaponLoot.STATE.empty){
+			if (item.state == btn_weaponLoot.STATE.opened){
 				item.selfSprite.spriteId = item.selfSprite.GetSpriteIdByName(_item.sprID);
 				item.state = btn_baseLoot.STATE.filled;
 				item._item=_item;
@@ -631,7 +631,7 @@ public class guiController : MonoBehaviour {
 			}
 		}
 		foreach (btn_spellLoot item in gameState.Instance.inventory_spells){
-			if (item.state == btn_spellLoot.STATE.empty){
+			if (item.state == btn_spellLoot.STATE.opened){
 				item.selfSprite.spriteId = item.selfSprite.GetSpriteIdByName(_item.sprID);
 				item.state = btn_weaponLoot.STATE.filled;
 				item._item=_item;	

@@ -26,7 +26,7 @@ public class btn_baseLoot : MonoBehaviour {
 				numberText.gameObject.active = true;
 				StartCoroutine(reScale());
             }
-            if (_item == null || _item.loot_type != item_loot.ITEM_TYPE.consumable)
+            if (_item == null || _item.quantity != item_loot.QUANTITY.consumable)
             {
                 numberText.gameObject.active = false;
 			}

@@ -791,6 +791,7 @@ public class gameState : MonoBehaviour
 
             //MES WITH SPRITE NOTIFYER
             res.menus.Add("notifyMenu_messageWithSprite", Resources.Load("noteMenus/notifyMenu_messageWithSprite") as GameObject);
+            res.menus.Add("event_goblins", Resources.Load("noteMenus/event_goblins") as GameObject);
 
             //MESS WITH  MONSTER OBJECT NOTIFYER
             res.menus.Add("notifyMenu_monsterHandbook", Resources.Load("noteMenus/notifyMenu_monsterHandbook") as GameObject);
@@ -1072,6 +1073,30 @@ public class gameState : MonoBehaviour
         inventory_spells.Clear();
         inventory_loot.Clear();
         questObjects_loot.Clear();
+    }
+
+    //END OF RUN
+    public void calculateOver()
+    {
+        lastDungeon = tempDungeonNum;
+        heroStatue = new heroStatueStruct(heroType, 2 * tempDungeonNum, str, 3 * tempDungeonNum);
+        currentDungeonLevel = Mathf.Max(currentDungeonLevel, tempDungeonNum);
+        continueGame = 0;
+        PlayerPrefs.SetInt("continueGame", 0);
+        SavePrefs();
+        audioPool.Clear();
+        ClearData();
+        StartCoroutine(returnToMenu());
+    }
+
+    private IEnumerator returnToMenu()
+    {
+        AsyncOperation async = Application.LoadLevelAsync(1);
+        while (!async.isDone)
+        {
+            yield return 0;
+        }
+        rateManager.use.gameCounts++;
     }
 
     //SAVE and LOAD GAME
