@@ -28,11 +28,7 @@ public class StartTests
     [Fact]
     public void StartGameOpensDungeonOneWithTheChosenHeroOnAGeneratedGrid()
     {
-        Host.Reset();
-        PlayerPrefs.SetInt("firstTime", 0);
-        Player.Boot();
-        Assert.True(Player.Press("toChooseHeroMenu"));
-        Assert.True(Player.Press("startGame", 6f));
+        Play.NewRun();
 
         Assert.Equal(2, Application.loadedLevel);
         Assert.Equal(gameState.HEROTYPE_ENUM.paladin, gameState.Instance.heroType);
@@ -46,12 +42,7 @@ public class StartTests
     [Fact]
     public void AGeneratedLevelHasTheGridTheExitAndMonstersWithOneKeyHolder()
     {
-        Host.Reset();
-        Random.seed = 11;
-        PlayerPrefs.SetInt("firstTime", 0);
-        Player.Boot();
-        Player.Press("toChooseHeroMenu");
-        Player.Press("startGame", 6f);
+        Play.NewRun("paladin", 11);
 
         Assert.Equal(30, dungeonGenerator.use.cellTilesList.Count);
         Assert.Contains(Host.Objects, o => o.GetComponent<exit>() != null);

@@ -11,11 +11,12 @@ namespace UnityEngine
 
         public static int loadedLevel { get { return Host.loadedLevel; } }
 
-        // The load happens at the end of the current frame.
-        public static void LoadLevel(int index) { Host.pendingLevel = index; }
+        // The load happens at the end of the current frame; an asynchronous one a frame later, so new objects start before it.
+        public static void LoadLevel(int index) { Host.pendingLevel = index; Host.loadFrame = Host.frame; }
         public static AsyncOperation LoadLevelAsync(int index)
         {
             LoadLevel(index);
+            Host.loadFrame++;
             return Host.pendingOp = new AsyncOperation();
         }
         public static void OpenURL(string url) { System.Console.WriteLine("OpenURL: " + url); }

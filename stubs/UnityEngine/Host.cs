@@ -18,7 +18,7 @@ namespace UnityEngine
         internal static List<Coroutine> running = new List<Coroutine>();
         internal static List<KeyValuePair<Object, float>> destroys = new List<KeyValuePair<Object, float>>();
         internal static Dictionary<int, Action> levels = new Dictionary<int, Action>();
-        internal static int frame, ticks, loadedLevel = -1, pendingLevel = -1;
+        internal static int frame, ticks, loadedLevel = -1, pendingLevel = -1, loadFrame;
         internal static AsyncOperation pendingOp;
         static bool pressBegan, pressEnded;
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
@@ -52,7 +52,7 @@ namespace UnityEngine
             ticks++;
             foreach (var d in destroys.ToArray())
                 if (d.Value <= Time.time + 1e-4f) { destroys.Remove(d); Kill(d.Key); }
-            if (pendingLevel >= 0) LoadNow();
+            if (pendingLevel >= 0 && frame >= loadFrame) LoadNow();
         }
 
         public static void RunFrames(int n) { for (int i = 0; i < n; i++) Frame(); }
