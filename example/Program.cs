@@ -12,9 +12,9 @@ public static class Program
         Player.Boot(prefs);
         foreach (string name in args)
         {
+            if (Host.quit) break;
             Console.WriteLine("> " + name);
             if (!Player.Press(name)) Console.WriteLine("nothing to press: " + name);
-            Host.SavePrefs(prefs);
         }
         Host.SavePrefs(prefs);
     }
