@@ -8,21 +8,19 @@ public class heroRes {
 	public float stateInitiative;
 	public float stateCrit;
 	public int unlockLevel;
-	public bool isFree;
 	public string nameID;
 	public string descriptionID;
 	public string skill_1_ID, skill_2_ID, skill_3_ID, skill_4_ID;
 	public Dictionary<string, skillRes> skills = new Dictionary<string, skillRes>();
 	public GameObject heroObj;
 
-	public heroRes(float hp, float attack, float initiative, float crit, string id, int unlockLevel, bool isFree){
+	public heroRes(float hp, float attack, float initiative, float crit, string id, int unlockLevel, bool flag){
 		this.id = id;
 		stateHP = (int)hp;
 		stateAttack = (int)attack;
 		stateInitiative = initiative;
 		stateCrit = crit;
 		this.unlockLevel = unlockLevel;
-		this.isFree = isFree;
 
 		Dictionary<string, string> info = xmlParser.Instance.LoadHeroInfo(id);
 		nameID = info["heroName"];
