@@ -33,7 +33,7 @@ public class InventoryTests
     {
         Play.NewRun("paladin", 1);
         int at = dungeonManager.use.swordAmount, initiative = dungeonManager.use.initiativeChance, mood = gameState.Instance.moodVal;
-        foreach (string name in new[] { "Gauntlets", "Boots", "Helmet", "Lantern" }) guiController.use.AddLootToInventory(res.items_loot[name]);
+        foreach (string name in new[] { "Gauntlets", "Boots", "Helmet", "Armor" }) guiController.use.AddLootToInventory(res.items_loot[name]);
 
         Assert.All(gameState.Instance.inventory_loot, s => Assert.Equal(btn_baseLoot.STATE.filled, s.state));
         Assert.Equal(at + 1, dungeonManager.use.swordAmount);
@@ -96,6 +96,30 @@ public class InventoryTests
         Assert.Equal(at, dungeonManager.use.swordAmount);
         Assert.False(dungeonManager.isGamePaused);
         Assert.Empty(Host.errors);
+    }
+
+    [Fact]
+    public void TheSalvageMenusCancelReturnsToTheSlotsMenu()
+    {
+        Play.NewRun("paladin", 1);
+        guiController.use.AddLootToInventory(res.items_loot["Gauntlets"]);
+        Player.Press(Loot(0).gameObject, 1f);
+        Assert.True(Player.Press("salvage_rune", 1f));
+        Assert.True(Player.Press("menuExit", 2f));
+
+        Assert.Null(Player.Find("menu_salvage(Clone)"));
+        Assert.NotNull(Player.Find("salvage_rune"));
+        Assert.Equal(btn_baseLoot.STATE.filled, Loot(0).state);
+        Assert.Empty(Host.errors);
+    }
+
+    // A loot bag holds any loot of loot.xml; each must be one the game acts on: in its slot (guiController.AddLoot), each dungeon (the ring) or in fights.
+    [Fact]
+    public void EveryLootABagCanHoldHasAnEffect()
+    {
+        Play.Menu();
+        var acted = new[] { item_loot.TYPE.attack_type, item_loot.TYPE.armor_type, item_loot.TYPE.agil_type, item_loot.TYPE.hmask_type, item_loot.TYPE.ringHealth_type, item_loot.TYPE.shield_type, item_loot.TYPE.spikes_type, item_loot.TYPE.res_stone };
+        Assert.All(res.items_loot.Values.Where(i => i.loot_type == item.LOOT_TYPE.loot), i => Assert.Contains(i.type, acted));
     }
 
     [Fact]

@@ -305,6 +305,17 @@ public class MenuTests
         }
 
         [Fact]
+        public void LeavesTheRunUnpausedSoThePauseButtonWorks()
+        {
+            RunEndTests.Continue("paladin_2_0_none_70_1_0");
+            Assert.False(gameState.Instance.isGamePaused);
+            Player.Press("pauseMenu", 1f);
+            Assert.True(gameState.Instance.isGamePaused);
+            Assert.NotNull(Shown<pauseMenu>());
+            Assert.Empty(Host.errors);
+        }
+
+        [Fact]
         public void RestoresTheRunSavedAtTheLastLevelStartAfterARestart()
         {
             // A run of the brewer that carries a scroll, loot, a weapon and a quest item into dungeon 2, whose start saves it.

@@ -225,6 +225,25 @@ public class MonsterTests
         Assert.Empty(Host.errors);
     }
 
+    // The kinds with their own reveal or death still rally the others as elites, and pay and release them on death.
+    [Theory]
+    [InlineData("demonPig")]
+    [InlineData("evilMushroom")]
+    public void AnEliteOfAKindWithItsOwnAbilityRalliesAndPays(string kind)
+    {
+        Run(3, true, kind);
+        monster elite = Approach(m => true);
+        elite.makeElite();
+        monster other = dungeonManager.use.allMobs.Find(m => m != elite);
+        int otherAt = other.attRate, coins = gameState.Instance.coins;
+        Reveal(m => m == elite);
+        Assert.Equal(otherAt + 1, other.attRate);
+        Kill(elite);
+        Assert.Equal(otherAt, other.attRate);
+        Assert.Equal(coins + 2, gameState.Instance.coins);
+        Assert.Empty(Host.errors);
+    }
+
     [Theory]
     [InlineData(33, typeof(ogre))]
     [InlineData(21, typeof(goblinKing))]

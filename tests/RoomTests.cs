@@ -20,6 +20,9 @@ public class RoomTests
             if (g.active && g.name == child && g.GetComponent<tk2dTextMesh>() != null && g.transform.root == r.transform) return g.GetComponent<tk2dTextMesh>().text;
         return null;
     }
+
+    // Places a shop in the cell and enters it (the first press reveals it, the second opens its menu).
+    static void Shop(cellTile c) { dungeonGenerator.use.AddShop(c); Play.PressCell(c); Play.PressCell(c); }
     static int Hp { get { return gameState.Instance.hp; } }
     static int Coins { get { return gameState.Instance.coins; } }
     static int At { get { return dungeonManager.use.swordAmount; } }
@@ -28,9 +31,7 @@ public class RoomTests
     public void ShopSellsHeartsAndAttackForCoinsUntilTheyRunOut()
     {
         cellTile c = Run(3, 450);
-        dungeonGenerator.use.AddShop(c);
-        Play.PressCell(c);
-        Play.PressCell(c);
+        Shop(c);
         Assert.Equal("150", Text("menu_weaponUpgrade(Clone)", "price"));
         int at = At;
 
@@ -47,6 +48,21 @@ public class RoomTests
         Player.Press("menuExitShop");
         Assert.Null(Player.Find("menu_weaponUpgrade(Clone)"));
         Assert.False(dungeonManager.isGamePaused);
+        Assert.Empty(Host.errors);
+    }
+
+    [Fact]
+    public void ASecondShopChargesOnce()
+    {
+        cellTile c = Run(3, 450);
+        Shop(c);
+        Player.Press("menuExitShop");
+        cellTile d = Play.FindCell(x => !x.opened && !x.filled && Play.OpenWayTo(x));
+        Shop(d);
+
+        Player.Press("buyHP");
+        Assert.Equal(300, Coins);
+        Assert.Equal(80, Hp);
         Assert.Empty(Host.errors);
     }
 
@@ -70,6 +86,7 @@ public class RoomTests
         Assert.Equal(1, gameState.Instance.moodVal);
         Player.Press("closeMenu");
         Assert.True(c.container == null);
+        Assert.False(Messenger.eventTable.ContainsKey("closeMenu"));
         Assert.False(dungeonManager.isGamePaused);
         Assert.Empty(Host.errors);
     }

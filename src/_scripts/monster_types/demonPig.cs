@@ -16,6 +16,7 @@ public class demonPig : monster {
 			yield break;
 
 		isPerished = true;
+		AddLoot();
 		
 		while(isAnimating)
 			yield return 0;

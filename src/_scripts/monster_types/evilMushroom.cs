@@ -17,6 +17,7 @@ public class evilMushroom : monster
 	
 	public override void monsterActions()
 	{
+		base.monsterActions();
 		gameState.Instance.hScript.isPoisoned = true;
 		
 		Vector2 mod = new Vector2(0.5f, 1.25f);

@@ -48,4 +48,9 @@ public class notify_statue : base_messenger {
         Destroy(this.gameObject);
     }
 
+    void OnDisable()
+    {
+        Messenger.CoRemoveListener("closeMenu", closeMenu);
+    }
+
 }

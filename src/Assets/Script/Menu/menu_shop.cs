@@ -32,7 +32,9 @@ public class menu_shop : MonoBehaviour {
 
     public void OnDisable()
     {
-       
+        Messenger.CoRemoveListener("buyHP", buyHP);
+        Messenger.CoRemoveListener("buyAT", buyAT);
+        Messenger.CoRemoveListener("menuExitShop", menuExit);
     }
     void checkMoney()
     {
