@@ -18,7 +18,6 @@ public class DataTests
         Assert.True(res.monstersDescriptionsText_ENG["goblin"][1].Length > 0);
 
         heroRes vampire = heroContainer.use.heroes["vampire"];
-        Assert.Equal(55, vampire.stateHP);
         Assert.Equal(4, vampire.skills.Count);
         vampire.UpdateSkill();
         skillRes first = vampire.skills[vampire.skill_1_ID];

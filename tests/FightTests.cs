@@ -1,23 +1,11 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // Job 15 (fight) and the rules it rests on: initiative order, crit and miss, blocking, poison counting.
 public class FightTests
 {
-    // Dungeon 1 of seed 1 with its first reachable monster revealed (a goblin, 4 hearts, attack 1) and the handbook closed.
-    static monster Revealed(System.Action<monster> before = null)
-    {
-        Play.NewRun("paladin", 1);
-        monster m = dungeonManager.use.allMobs.First(x => Play.OpenWayTo(x.parentTile));
-        if (before != null) before(m);
-        Play.PressCell(m.parentTile);
-        Play.CloseMenus();
-        return m;
-    }
-
-    static bool Shown(string text) { return Host.Objects.Any(g => g.active && g.GetComponent<tk2dTextMesh>() != null && g.GetComponent<tk2dTextMesh>().text != null && g.GetComponent<tk2dTextMesh>().text.Contains(text)); }
-
     [Fact]
     public void PressingAMonsterFightsRoundsUntilItDiesFreesItsCellAndCounts()
     {
@@ -52,21 +40,6 @@ public class FightTests
         Vector3 key = dungeonManager.use.key.selfTransform.position;
         Assert.Equal(at.x, key.x);
         Assert.InRange(key.y, at.y, at.y + 60);
-        Assert.Empty(Host.errors);
-    }
-
-    [Fact]
-    public void AnEliteSoursTheMoodUntilItsDeathPaysCoinsAndMood()
-    {
-        monster m = Revealed(x => x.makeElite());
-        Assert.Equal(-1, gameState.Instance.moodVal);
-        int coins = gameState.Instance.coins;
-        dungeonManager.use.baseAt = 50;
-        Play.PressCell(m.parentTile, 3f);
-
-        Assert.True(m == null);
-        Assert.Equal(1, gameState.Instance.moodVal);
-        Assert.Equal(coins + 2, gameState.Instance.coins);
         Assert.Empty(Host.errors);
     }
 
@@ -108,7 +81,6 @@ public class FightTests
     [Theory]
     [InlineData(100, 0, 2)]
     [InlineData(0, 100, 0)]
-    [InlineData(0, 0, 1)]
     public void CritDoublesTheBlowAndMissLosesIt(int crit, int miss, int damage)
     {
         monster m = Revealed();

@@ -1,23 +1,13 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // Job 19: the inventory's slots, their menu (use_rune casts each scroll kind, salvage_rune sells, a press beside the menu cancels), the antidote and mood buttons.
 public class InventoryTests
 {
-    static bool Shown(string text) { return Host.Objects.Any(g => g.active && g.GetComponent<tk2dTextMesh>() != null && g.GetComponent<tk2dTextMesh>().text != null && g.GetComponent<tk2dTextMesh>().text.Contains(text)); }
     static btn_spellLoot Spell(int i) { return gameState.Instance.inventory_spells[i]; }
     static inv_loot Loot(int i) { return gameState.Instance.inventory_loot[i]; }
-
-    // Dungeon 1 of seed 1 with its first reachable monster revealed (a goblin at cell 4, 4 hearts) and the handbook closed.
-    static monster Revealed()
-    {
-        Play.NewRun("paladin", 1);
-        monster m = dungeonManager.use.allMobs.First(x => Play.OpenWayTo(x.parentTile));
-        Play.PressCell(m.parentTile);
-        Play.CloseMenus();
-        return m;
-    }
 
     // Presses the filled slot, then use_rune, then (for a targeted scroll) the target's cell.
     static void Cast(btn_baseLoot slot, cellTile target)

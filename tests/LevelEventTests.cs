@@ -1,23 +1,10 @@
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // Job 21: the level start events, met on a saved run continued at dungeon 2 (button g_continue) on a seeded Random.
 public class LevelEventTests
 {
-    // Boots with a saved run (saveData_vars / saveData_loot as dungeonManager.autoSave writes them) and presses Continue.
-    static void Continue(int seed, string vars = "paladin_2_0_none_70_1_0", string loot = "")
-    {
-        Host.Reset();
-        Random.seed = seed;
-        PlayerPrefs.SetInt("firstTime", 0);
-        PlayerPrefs.SetInt("dungeonLevel", 60);
-        PlayerPrefs.SetInt("continueGame", 1);
-        PlayerPrefs.SetString("saveData_vars", vars);
-        PlayerPrefs.SetString("saveData_loot", loot);
-        Player.Boot();
-        Player.Press("g_continue", 6f);
-    }
-
     static string Message(string menu)
     {
         GameObject r = Player.Find(menu);
@@ -29,7 +16,7 @@ public class LevelEventTests
     [Fact]
     public void ABadMealAtTheStartOfDungeonTwoCostsHeartsAndMood()
     {
-        Continue(9);
+        Continue("paladin_2_0_none_70_1_0", seed: 9);
 
         Assert.Equal(2, gameState.Instance.tempDungeonNum);
         Assert.Equal("You ate something that doesn't really agree with your stomach. Health dropped by 1", Message("notifyMenu_message(Clone)"));
@@ -61,7 +48,7 @@ public class LevelEventTests
     [InlineData(10760, "artifact")]
     public void EachEventKindTakesItsEffect(int drawSeed, string kind)
     {
-        Continue(1, loot: "Helmet_Helmet_Helmet_Helmet_");
+        Continue("paladin_2_0_none_70_1_0", "Helmet_Helmet_Helmet_Helmet_");
         Play.CloseMenus();
         int hp = gameState.Instance.hp, at = dungeonManager.use.swordAmount, mood = gameState.Instance.moodVal;
         Random.seed = drawSeed;
@@ -97,7 +84,7 @@ public class LevelEventTests
     [Fact]
     public void TheLevelWhereTheLastHeroFellTellsSoAndHoldsItsStatue()
     {
-        Continue(1);
+        Continue("paladin_2_0_none_70_1_0");
         dungeonManager.use.GameOver(); // the hero falls in dungeon 2
         Host.RunSeconds(5f);
         Assert.Equal(1, Application.loadedLevel);

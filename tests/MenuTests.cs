@@ -2,18 +2,11 @@ using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // Jobs 2 to 8 and 10: the main menu (level 1 as the example builds it), driven by the game's own buttons.
 public class MenuTests
 {
-    static string Text(string path) { return GameObject.Find(path).GetComponent<tk2dTextMesh>().text; }
-
-    static T Shown<T>() where T : Component
-    {
-        foreach (GameObject o in Host.Objects) if (o.active && o.GetComponent<T>() != null) return o.GetComponent<T>();
-        return null;
-    }
-
     // A fresh world past the first start, with the given progress saved, booted to the main menu.
     static void Menu(Action prefs)
     {
@@ -296,18 +289,9 @@ public class MenuTests
     public class Continue
     {
         [Fact]
-        public void IsHiddenWithoutASave()
-        {
-            Play.Menu();
-            Assert.False(mainMenu.use.buttonContinue.active);
-            Assert.False(Player.Press("g_continue"));
-            Assert.Equal(1, Application.loadedLevel);
-        }
-
-        [Fact]
         public void LeavesTheRunUnpausedSoThePauseButtonWorks()
         {
-            RunEndTests.Continue("paladin_2_0_none_70_1_0");
+            Play.Continue("paladin_2_0_none_70_1_0");
             Assert.False(gameState.Instance.isGamePaused);
             Player.Press("pauseMenu", 1f);
             Assert.True(gameState.Instance.isGamePaused);

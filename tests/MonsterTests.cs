@@ -37,7 +37,7 @@ public class MonsterTests
         cellTile start = playerManager.use.currentTile;
         for (int tries = 0; tries < 8; tries++)
         {
-            List<monster> mobs = dungeonManager.use.allMobs.Where(m => m && !m.isPerished).OrderBy(m => Mathf.Abs(m.parentTile.row - start.row) + Mathf.Abs(m.parentTile.column - start.column)).ToList();
+            List<monster> mobs = dungeonManager.use.allMobs.Where(m => m && !m.isPerished).OrderBy(m => System.Math.Abs(m.parentTile.row - start.row) + System.Math.Abs(m.parentTile.column - start.column)).ToList();
             foreach (monster m in mobs)
             {
                 if (!which(m)) continue;
@@ -148,9 +148,10 @@ public class MonsterTests
     {
         Run(3, true, "black_knight");
         black_knight k = Reveal<black_knight>();
+        dungeonManager.use.baseAt = 5;
         int hp = k.hp;
         Strike(k);
-        Assert.Equal(hp - 2, k.hp);
+        Assert.Equal(hp - 3, k.hp);
         Assert.Empty(Host.errors);
     }
 

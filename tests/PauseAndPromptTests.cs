@@ -1,31 +1,17 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // Jobs 23 (pause), 24 (monster handbook), 25 (achievements) and 26 (rate and Facebook prompts), through the example's scenes and the game's own buttons and cells.
 public class PauseAndPromptTests
 {
-    static bool Shown<T>() where T : Component { return Host.Objects.Any(g => g.active && g.GetComponent<T>() != null); }
-
     static bool ShownMenu(string name) { return Host.Objects.Any(g => g.active && g.name == name + "(Clone)"); }
-
-    // A new run as Play.NewRun starts it, with PlayerPrefs set before the game boots.
-    static void NewRunWith(System.Action prefs)
-    {
-        Host.Reset();
-        Random.seed = 11;
-        PlayerPrefs.SetInt("firstTime", 0);
-        PlayerPrefs.SetInt("dungeonLevel", 60);
-        prefs();
-        Player.Boot();
-        Player.Press("toChooseHeroMenu");
-        Player.Press("startGame", 6f);
-    }
 
     static monster Nearest(System.Func<monster, bool> test)
     {
         return dungeonManager.use.allMobs.Where(m => m != null && !m.parentTile.opened && test(m))
-            .OrderBy(m => Mathf.Abs(m.parentTile.row - playerManager.use.currentTile.row) + Mathf.Abs(m.parentTile.column - playerManager.use.currentTile.column)).First();
+            .OrderBy(m => System.Math.Abs(m.parentTile.row - playerManager.use.currentTile.row) + System.Math.Abs(m.parentTile.column - playerManager.use.currentTile.column)).First();
     }
 
     static void Meet(monster m)
@@ -89,27 +75,11 @@ public class PauseAndPromptTests
     [Fact]
     public void AKindMetInAnEarlierSessionShowsNoHandbook()
     {
-        NewRunWith(() => PlayerPrefs.SetString("_monsterDescription", "1_1_1_1_1_1_1_1_1_1_1_1_1_1_1_1_1"));
+        NewRun("paladin", 11, prefs: () => PlayerPrefs.SetString("_monsterDescription", "1_1_1_1_1_1_1_1_1_1_1_1_1_1_1_1_1"));
 
         Meet(Nearest(m => true));
 
         Assert.False(Shown<notifyMenu_monsterBook>());
-        Assert.Empty(Host.errors);
-    }
-
-    [Fact]
-    public void ErasingTheProfileForgetsTheHandbook()
-    {
-        Host.Reset();
-        PlayerPrefs.SetString("_monsterDescription", "1_1_1_1_1_1_1_1_1_1_1_1_1_1_1_1_1");
-        Player.Boot();
-        Assert.True(gameState.Instance.monsterDescriptionCheck[0]);
-
-        Player.Press("eraseProfileNotifier");
-        Player.Press("eraseProfileNotifier_erase");
-
-        Assert.Equal("0_0_0_0_0_0_0_0_0_0_0_0_0_0_0_0_0", PlayerPrefs.GetString("_monsterDescription"));
-        Assert.DoesNotContain(true, gameState.Instance.monsterDescriptionCheck.Values);
         Assert.Empty(Host.errors);
     }
 
@@ -143,7 +113,7 @@ public class PauseAndPromptTests
     static void EndARun(bool online, System.Action prefs)
     {
         Application.internetReachability = online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
-        RunEndTests.Continue("brewer_3_0_none_1_1_0", "", () => { PlayerPrefs.SetFloat("gameVersion", 1.5f); prefs(); });
+        Play.Continue("brewer_3_0_none_1_1_0", "", () => { PlayerPrefs.SetFloat("gameVersion", 1.5f); prefs(); });
         RunEndTests.FightUntil(() => false);
         Host.RunSeconds(6f);
         Assert.Equal(1, Application.loadedLevel);

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 // Starts a run as the player does it: main menu, choose hero (browsing with selectHero_right), startGame, on a seeded Random.
@@ -5,22 +6,63 @@ public static class Play
 {
     public static readonly string[] heroes = { "paladin", "vampire", "brewer", "assassin", "alchemist" };
 
-    public static void Menu(int seed = 1)
+    // prefs run before the boot, so the game reads what they set as a saved profile.
+    public static void Menu(int seed = 1, System.Action prefs = null)
     {
         Host.Reset();
         Random.seed = seed;
         PlayerPrefs.SetInt("firstTime", 0);
         PlayerPrefs.SetInt("dungeonLevel", 60);
+        if (prefs != null) prefs();
         Player.Boot();
     }
 
-    public static void NewRun(string hero = "paladin", int seed = 1, System.Action beforeStart = null)
+    public static void NewRun(string hero = "paladin", int seed = 1, System.Action beforeStart = null, System.Action prefs = null)
     {
-        Menu(seed);
+        Menu(seed, prefs);
         if (beforeStart != null) beforeStart();
         Player.Press("toChooseHeroMenu");
         for (int i = 0; heroes[i] != hero; i++) Player.Press("selectHero_right", 1f);
         Player.Press("startGame", 6f);
+    }
+
+    // A saved run restored with the main menu's Continue, as dungeonManager.autoSave saves it (saveData_vars: hero_dungeon_mood_weapon_hearts_attack_antidotes, saveData_loot).
+    public static void Continue(string vars, string loot = "", System.Action prefs = null, int seed = 1)
+    {
+        Menu(seed, () =>
+        {
+            PlayerPrefs.SetInt("dungeonLevel", 2);
+            PlayerPrefs.SetInt("monstersKilledNum", 7);
+            PlayerPrefs.SetInt("continueGame", 1);
+            PlayerPrefs.SetString("saveData_vars", vars);
+            PlayerPrefs.SetString("saveData_loot", loot);
+            if (prefs != null) prefs();
+        });
+        Player.Press("g_continue", 6f);
+    }
+
+    // Dungeon 1 of seed 1 with its first reachable monster (a goblin at cell 4, 4 hearts, attack 1) revealed and the handbook closed; before runs ahead of the reveal.
+    public static monster Revealed(System.Action<monster> before = null)
+    {
+        NewRun("paladin", 1);
+        monster m = dungeonManager.use.allMobs.First(x => OpenWayTo(x.parentTile));
+        if (before != null) before(m);
+        PressCell(m.parentTile);
+        CloseMenus();
+        return m;
+    }
+
+    // The text of the active object of that name or path.
+    public static string Text(string name) { return GameObject.Find(name).GetComponent<tk2dTextMesh>().text; }
+
+    // Whether an active text holds text.
+    public static bool Shown(string text) { return Host.Objects.Any(g => g.active && g.GetComponent<tk2dTextMesh>() != null && g.GetComponent<tk2dTextMesh>().text != null && g.GetComponent<tk2dTextMesh>().text.Contains(text)); }
+
+    // The first active T, or null.
+    public static T Shown<T>() where T : Component
+    {
+        foreach (GameObject o in Host.Objects) if (o.active && o.GetComponent<T>() != null) return o.GetComponent<T>();
+        return null;
     }
 
     // The first grid cell (by id) for which test holds, or null.

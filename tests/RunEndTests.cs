@@ -1,13 +1,12 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // Job 18 (key and exit) and job 22 (death and the end of a run), through the example's scenes and the game's own buttons and cells.
 public class RunEndTests
 {
-    static string Text(string name) { return Player.Find(name).GetComponent<tk2dTextMesh>().text; }
-
-    static int Distance(cellTile a, cellTile b) { return Mathf.Abs(a.row - b.row) + Mathf.Abs(a.column - b.column); }
+    static int Distance(cellTile a, cellTile b) { return System.Math.Abs(a.row - b.row) + System.Math.Abs(a.column - b.column); }
 
     // Digs toward the monster's cell, fighting whatever blocks the way, then fights it until it dies (or the hero falls).
     static bool Kill(monster target, int presses = 120)
@@ -25,22 +24,6 @@ public class RunEndTests
         }
         Play.CloseMenus();
         return target == null;
-    }
-
-    // A saved run restored with the main menu's Continue, as the game saves it (saveData_vars: hero_dungeon_mood_weapon_hearts_attack_antidotes).
-    public static void Continue(string vars, string loot = "", System.Action prefs = null)
-    {
-        Host.Reset();
-        Random.seed = 1;
-        PlayerPrefs.SetInt("firstTime", 0);
-        PlayerPrefs.SetInt("dungeonLevel", 2);
-        PlayerPrefs.SetInt("monstersKilledNum", 7);
-        PlayerPrefs.SetInt("continueGame", 1);
-        PlayerPrefs.SetString("saveData_vars", vars);
-        PlayerPrefs.SetString("saveData_loot", loot);
-        if (prefs != null) prefs();
-        Player.Boot();
-        Player.Press("g_continue", 6f);
     }
 
     // Fights the monster nearest to the hero until the condition holds or the run has ended; returns the monsters killed meanwhile.

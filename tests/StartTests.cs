@@ -1,11 +1,10 @@
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // Jobs 1, 9 and 11: from level 0 through the example's scenes and the game's own buttons.
 public class StartTests
 {
-    static string Text(string name) { return Player.Find(name).GetComponent<tk2dTextMesh>().text; }
-
     [Fact]
     public void BootGreetsAndShowsTheRecordedProgress()
     {

@@ -16,7 +16,6 @@ namespace UnityEngine
         bool playing;
         int startTick;
         public void Play() { playing = clip != null; startTick = Host.ticks; }
-        public void Stop() { playing = false; }
         // A clip that is not looping stops after its length (at least the frame it started in).
         public bool isPlaying { get { return playing && (loop || Host.ticks < startTick + System.Math.Max(1, Mathf.CeilToInt(clip.length / Time.deltaTime))); } }
     }

@@ -12,7 +12,7 @@ namespace UnityEngine
                 return null;
             }
         }
-        public Ray ScreenPointToRay(Vector3 p) { return new Ray(transform.position + new Vector3(p.x, p.y, 0), Vector3.forward); }
+        public Ray ScreenPointToRay(Vector3 p) { return new Ray(transform.position + new Vector3(p.x, p.y, 0)); }
         public Vector3 ScreenToWorldPoint(Vector3 p) { return transform.position + p; }
     }
 }

@@ -19,7 +19,7 @@ namespace UnityEngine
             if (Math.Abs(o.x - c.x) > e.x || Math.Abs(o.y - c.y) > e.y || c.z + e.z < o.z) return false;
             float d = Math.Max(0, c.z - e.z - o.z);
             if (d > maxDistance) return false;
-            hit = new RaycastHit { point = o + Vector3.forward * d, distance = d, collider = this };
+            hit = new RaycastHit { distance = d, collider = this };
             return true;
         }
     }

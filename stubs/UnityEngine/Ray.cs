@@ -3,16 +3,14 @@ namespace UnityEngine
 {
     public struct Ray
     {
-        public Vector3 origin, direction;
-        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction; }
+        public Vector3 origin;
+        public Ray(Vector3 origin) { this.origin = origin; }
     }
 
     public struct RaycastHit
     {
-        public Vector3 point;
         public float distance;
         public Collider collider;
-        public Transform transform { get { return collider?.transform; } }
     }
 
     public struct LayerMask

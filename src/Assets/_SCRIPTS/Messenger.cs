@@ -72,7 +72,6 @@ public static class Messenger {
 
 	public static void RemoveListener(string eventType, Callback handler){ remove(eventType, handler); }
 	public static void RemoveListener<T>(string eventType, Callback<T> handler){ remove(eventType, handler); }
-	public static void RemoveListener<T, U>(string eventType, Callback<T, U> handler){ remove(eventType, handler); }
 
 	public static void Broadcast(string eventType){
 		Callback c = get<Callback>(eventType);
@@ -92,8 +91,6 @@ public static class Messenger {
 	public static void CoAddListener<T, U>(string eventType, CoCallback<T, U> handler){ add(eventType, handler); }
 
 	public static void CoRemoveListener(string eventType, CoCallback handler){ remove(eventType, handler); }
-	public static void CoRemoveListener<T>(string eventType, CoCallback<T> handler){ remove(eventType, handler); }
-	public static void CoRemoveListener<T, U>(string eventType, CoCallback<T, U> handler){ remove(eventType, handler); }
 
 	public static void CoBroadcast(string eventType){
 		start(get<CoCallback>(eventType), l => ((CoCallback)l)());

@@ -1,14 +1,9 @@
 using UnityEngine;
 using System.Collections;
 
-//the prefabs/loadHandler notice: pauses the game while it is up
+//the notice that gameState.failedToLogFacebook closes: shows the message, then unpauses the game
 public class pauseHandeler : MonoBehaviour {
 	public tk2dTextMesh messageText;
-
-	void Awake(){
-		gameState.Instance.tempPauseHandler = this;
-		Messenger.Broadcast<bool>("gamePaused", true);
-	}
 
 	public IEnumerator prepareToClose(string message){
 		messageText.text = message;
