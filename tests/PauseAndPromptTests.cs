@@ -43,6 +43,7 @@ public class PauseAndPromptTests
         Assert.True(ShownMenu("notify_wantToQuit"));
         Player.Press("closeMenu", 1f);
         Assert.False(ShownMenu("notify_wantToQuit"));
+        Assert.False(Messenger.eventTable.ContainsKey("closeMenu"));
         Assert.Equal(2, Application.loadedLevel);
 
         Player.Press("exitNotify", 1f);

@@ -66,6 +66,35 @@ public class RoomTests
         Assert.Empty(Host.errors);
     }
 
+    // Coins picked up, spent at a shop and picked up again while the coin informer still counts: it settles on the lower sum and leaves.
+    [Fact]
+    public void TheCoinInformerLeavesWhenTheShopSpendsWhileItCounts()
+    {
+        cellTile s = Run(3, 450);
+        dungeonGenerator.use.AddShop(s);
+        Play.PressCell(s);
+        cellTile g1 = Gold(), g2 = Gold();
+
+        Play.PressCell(g1, 0.1f);
+        Play.PressCell(s, 0.1f);
+        Player.Press("buyHP", 0.25f);
+        Player.Press("menuExitShop", 0.25f);
+        Play.PressCell(g2, 5f);
+        Assert.Equal(304, Coins);
+        Assert.Empty(guiController.use.curInformerStack);
+        Assert.Null(Play.Shown<currencyController>());
+        Assert.Empty(Host.errors);
+    }
+
+    // A gold coin revealed at the frontier.
+    static cellTile Gold()
+    {
+        cellTile g = Play.FindCell(c => !c.opened && !c.filled && Play.OpenWayTo(c));
+        g.AddGold();
+        Play.PressCell(g);
+        return g;
+    }
+
     [Fact]
     public void TheFallenHerosStatueHandsOverItsHeartsAndCoinsThenVanishes()
     {
@@ -280,6 +309,23 @@ public class RoomTests
         Assert.Empty(Host.errors);
     }
 
+    // Pay and cancel tapped together: the first to land wins, and the toll is taken only for a door that opens.
+    [Theory]
+    [InlineData("buyEntrance", "menuExit", 50, false)]
+    [InlineData("menuExit", "buyEntrance", 100, true)]
+    public void PayAndCancelTappedTogetherChargeOnlyForAnOpenedDoor(string first, string second, int coinsAfter, bool locked)
+    {
+        cellTile c;
+        spellBook book = LockedBook(2, 100, out c);
+        Play.PressCell(c);
+        Player.Press(first, 0f);
+        Player.Press(second);
+        Assert.Equal(coinsAfter, Coins);
+        Assert.Equal(locked, book.locked);
+        Assert.False(dungeonManager.isGamePaused);
+        Assert.Empty(Host.errors);
+    }
+
     [Fact]
     public void TheMonsterPitLeadsToTheArenaWhoseEightKillsOpenTheRewardChest()
     {
@@ -306,13 +352,17 @@ public class RoomTests
         Assert.Equal(8, dungeonManager.use.arenaKilled);
         Host.RunSeconds(2f);
         int hp = Hp, at = At;
-        Play.PressCell(dungeonGenerator.use.arenaList.Find(x => x.container != null && x.container.GetComponent<rewardChest>() != null), 2f);
+        Play.PressCell(dungeonGenerator.use.arenaList.Find(x => x.container != null && x.container.GetComponent<rewardChest>() != null), 0f);
+        float right = float.MinValue; // the coin informer slides in from the left of the arena's view (camera at -794) and back
+        Host.RunUntil(() => { if (Play.Shown<currencyController>() != null) right = System.Math.Max(right, Play.Shown<currencyController>().transform.position.x); return false; }, 2f);
+        Assert.Equal(-769f, right, 1);
         Assert.Equal("5", Text("menu_arenaFinished(Clone)", "coinText"));
         Assert.Equal(5, Coins);
         Assert.Equal(hp + 1, Hp);
         Assert.Equal(at + 1, At);
 
         Player.Press("quitArena");
+        Assert.False(Messenger.eventTable.ContainsKey("quitArena"));
         Assert.False(dungeonManager.use.isArena);
         Assert.Equal(0f, Camera.main.transform.position.x);
         Assert.False(dungeonManager.isGamePaused);

@@ -21,6 +21,8 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) { return Host.Start(this, routine); }
         // Unity 4 stops by name only the coroutines started by name (StartCoroutine(string)); src starts none that way.
         public void StopCoroutine(string methodName) { }
+        // Unity 4.5+: stops this behaviour's coroutine that was started from that enumerator.
+        public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in Host.running) if (c.owner == (object)this && c.routine == routine) c.done = true; }
         public static void print(object message) { Debug.Log(message); }
     }
 }

@@ -72,6 +72,7 @@ public static class Messenger {
 
 	public static void RemoveListener(string eventType, Callback handler){ remove(eventType, handler); }
 	public static void RemoveListener<T>(string eventType, Callback<T> handler){ remove(eventType, handler); }
+	public static void RemoveListener<T, U>(string eventType, Callback<T, U> handler){ remove(eventType, handler); }
 
 	public static void Broadcast(string eventType){
 		Callback c = get<Callback>(eventType);

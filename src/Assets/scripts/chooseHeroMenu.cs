@@ -21,6 +21,7 @@ public class chooseHeroMenu : MonoBehaviour {
 	}
 
 	void OnDisable(){
+		Messenger.RemoveListener<string, gui_menuSkill>("openSkillMenu", openSkillMenu);
 		if(Messenger.eventTable.ContainsKey("UpdateCoinText"))
 			Messenger.RemoveListener("UpdateCoinText", UpdateCoinText);
 	}

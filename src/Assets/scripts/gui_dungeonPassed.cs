@@ -11,7 +11,7 @@ public class gui_dungeonPassed : MonoBehaviour
     }
     void OnDisable()
     {
-
+        Messenger.RemoveListener("dungeon_passed_button", dungeon_passed_button);
     }
 
     void dungeon_passed_button()

@@ -33,6 +33,8 @@ public class gui_greedyDoor : MonoBehaviour {
   }
 
   private IEnumerator buy() {
+    if (this.isPressed) yield break;
+    this.isPressed = true;
     switch(type) {
     case TYPE.gold:
       dungeonManager.use.goldAmount -= tempValue;
@@ -69,6 +71,7 @@ public class gui_greedyDoor : MonoBehaviour {
   }
 
   private IEnumerator menuExit() {
+    if (this.isPressed) yield break;
     // return monsters to their Z position
     foreach (monster thMonster in dungeonManager.use.activeMobs.Values) {
       thMonster.mStats.position = new Vector3(thMonster.mStats.position.x, thMonster.mStats.position.y, -8f);

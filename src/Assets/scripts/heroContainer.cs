@@ -16,6 +16,7 @@ public class heroContainer : MonoBehaviour {
     public tk2dTextMesh text_Description;
 
 	public HEROTYPE_ENUM heroType = HEROTYPE_ENUM.paladin;
+	private Dictionary<tk2dTextMesh, object> fades = new Dictionary<tk2dTextMesh, object>();
 
 	private int _heroNum = 0;
 
@@ -325,7 +326,7 @@ public class heroContainer : MonoBehaviour {
 
 	public IEnumerator alpha(tk2dTextMesh objSpr,float end,float timer)
     {
-        StopCoroutine("alpha");
+        object fade = fades[objSpr] = new object();
 
         GameObject obj = objSpr.gameObject;
 
@@ -333,7 +334,7 @@ public class heroContainer : MonoBehaviour {
 
         float start = objSpr.color.a;
         float t = 0f;
-        while (t<1)
+        while (t<1 && fades[objSpr] == fade)
         {
             t += Time.deltaTime * (1/timer);
 

@@ -5,6 +5,8 @@ using UnityEngine;
 public class tween : MonoBehaviour
 {
     private Dictionary<string, GameObject> tempObjects = new Dictionary<string, GameObject>();
+    private Dictionary<tk2dSprite, IEnumerator[]> sparks = new Dictionary<tk2dSprite, IEnumerator[]>();
+    private Dictionary<Transform, object> movers = new Dictionary<Transform, object>();
 
     //экземпляр
     public static tween use;
@@ -99,6 +101,7 @@ public class tween : MonoBehaviour
         _text.text = textID;
         _text.Commit();
 
+        if (tempObjects.ContainsKey(eventName)) { DestroyObject(eventName); }
         tempObjects.Add(eventName, o);
         Messenger.AddListener<string>("destroy_" + eventName.ToString(), DestroyObject);
         float t = 0f;
@@ -168,20 +171,21 @@ public class tween : MonoBehaviour
 
     public IEnumerator sparkEffect(tk2dSprite sprite, Vector3 position, float timer)
     {
-        this.StopCoroutine("ScaleSprite");
-        this.StopCoroutine("fade");
-        this.StopCoroutine("rotateSprite");
+        IEnumerator[] fx;
+        if (sparks.TryGetValue(sprite, out fx)) { foreach (IEnumerator e in fx) this.StopCoroutine(e); }
+        sparks[sprite] = fx = new IEnumerator[3];
         sprite.transform.position = position;
-        StartCoroutine(fade(sprite, 1f, timer / 2f, true));
-        StartCoroutine(ScaleSprite(sprite, Random.Range(0.8f, 1.8f), timer / 2f, OBJSTATE.None));
-        StartCoroutine(rotateSprite(sprite, 170f));
+        StartCoroutine(fx[0] = fade(sprite, 1f, timer / 2f, true));
+        StartCoroutine(fx[1] = ScaleSprite(sprite, Random.Range(0.8f, 1.8f), timer / 2f, OBJSTATE.None));
+        StartCoroutine(fx[2] = rotateSprite(sprite, 170f));
 
 
         yield return new WaitForSeconds(timer / 2f);
-        this.StopCoroutine("ScaleSprite");
-        this.StopCoroutine("fade");
-        StartCoroutine(ScaleSprite(sprite, 0f, timer / 2f, OBJSTATE.None));
-        StartCoroutine(fade(sprite, 0f, timer / 2f, false));
+        if (sparks[sprite] != fx) { yield break; }
+        this.StopCoroutine(fx[1]);
+        this.StopCoroutine(fx[0]);
+        StartCoroutine(fx[1] = ScaleSprite(sprite, 0f, timer / 2f, OBJSTATE.None));
+        StartCoroutine(fx[0] = fade(sprite, 0f, timer / 2f, false));
 
 
     }
@@ -246,8 +250,8 @@ public class tween : MonoBehaviour
     {
         Vector3 start = tempTransform.position;
         float t = 0f;
-        this.StopCoroutine("moveTo");
-        while (t < 1f)
+        object mover = movers[tempTransform] = new object();
+        while (t < 1f && movers[tempTransform] == mover)
         {
             t += Time.deltaTime * (1f / timer);
             tempTransform.position = Vector3.Lerp(start, end, t);
@@ -261,8 +265,8 @@ public class tween : MonoBehaviour
         Vector3 start = obTransform.position;
         float rate = 1f / Vector3.Distance(start, end) * timer;
         float t = 0f;
-        this.StopCoroutine("moveTo");
-        while (t < 1f)
+        object mover = movers[obTransform] = new object();
+        while (t < 1f && movers[obTransform] == mover)
         {
             t += Time.deltaTime * rate;
             if (obTransform != null)
@@ -279,8 +283,8 @@ public class tween : MonoBehaviour
         Vector3 start = obTransform.position;
         float rate = 1f / Vector3.Distance(start, end) * timer;
         float t = 0f;
-        this.StopCoroutine("moveTo");
-        while (t < 1f)
+        object mover = movers[obTransform] = new object();
+        while (t < 1f && movers[obTransform] == mover)
         {
             t += Time.deltaTime * rate;
             obTransform.position = Vector3.Lerp(start, end, t);
@@ -295,7 +299,7 @@ public class tween : MonoBehaviour
         while (t < 1f)
         {
             t += Time.deltaTime * (1f / time);
-            obTransform.localPosition = Vector3.Lerp(start, end, t);
+            obTransform.position = Vector3.Lerp(start, end, t);
             yield return 0;
         }
     }
@@ -307,7 +311,7 @@ public class tween : MonoBehaviour
         while (t < 1f)
         {
             t += Time.deltaTime * (1f / speed);
-            obRotate.localRotation = Quaternion.Slerp(obRotate.rotation, end,
+            obRotate.localRotation = Quaternion.Slerp(obRotate.localRotation, end,
                                                      1f - Mathf.Cos(t * Mathf.PI * 0.5f));
             yield return 0;
         }
@@ -336,7 +340,7 @@ public class tween : MonoBehaviour
     public IEnumerator Slide(Transform obTransform, float end, float timer, SIDE side)
     {
 
-        float start = obTransform.localPosition.x;
+        float start = side == SIDE.VERT ? obTransform.position.y : obTransform.position.x;
         float t = 0f;
         while (t < 1f)
         {
@@ -409,7 +413,7 @@ public class tween : MonoBehaviour
         while (t < 1f)
         {
             t += Time.deltaTime * rate;
-            if (side == SIDE.VERT && obTransform != null)
+            if (obTransform != null)
             {
                 obTransform.position = Vector3.Lerp(start, endPos, t);
             }

@@ -23,7 +23,7 @@ public class notifyMenu_exitGame : MonoBehaviour {
 
     void OnDisable()
     {
-
+        Messenger.CoRemoveListener("closeMenu", closeMenu);
 
 
     }

@@ -113,7 +113,7 @@ public class currencyController : MonoBehaviour {
         {
             if (curText != null)
             {
-                if (_a < amount)
+                if (_a != amount)
                 {
                     t += Time.deltaTime * 1f;
                     _a = Mathf.CeilToInt(Mathf.Lerp(currentValue, amount, t));

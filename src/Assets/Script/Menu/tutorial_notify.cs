@@ -34,10 +34,12 @@ public class tutorial_notify : MonoBehaviour {
     void OnDisable()
     {
         Messenger.CoRemoveListener("closeMenu", closeMenu);        
+        Messenger.RemoveListener("proceedTutorial", nextPart);
     }
 
     void nextPart()
     {
+        if (once) return;
         if (part >= parts.Length - 1 && !once)
         {
             once = true;

@@ -113,7 +113,7 @@ public class guiController : MonoBehaviour {
 		currentWeight.text = curW.ToString()+"/"+dungeonManager.use.maxWeight.ToString();
 		currentWeight.Commit();
 
-		int piece = 345/dungeonManager.use.maxWeight;
+		float piece = 345f/dungeonManager.use.maxWeight;
 		StartCoroutine(tween.use.ScaleSpriteSide(weightBar,piece*curW,0.2f));
 		yield return 0;
 	}

@@ -17,6 +17,10 @@ public class arenaFinishedMenu : MonoBehaviour {
         Messenger.CoAddListener("quitArena", menuExit);
     }
 
+	public void OnDisable() {
+        Messenger.CoRemoveListener("quitArena", menuExit);
+    }
+
     IEnumerator Start() {
     	int at = 1;
     	int hp = 1 * gameState.Instance.tempDungeonNum;

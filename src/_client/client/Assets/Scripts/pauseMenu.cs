@@ -13,6 +13,7 @@ public class pauseMenu:MonoBehaviour
     private tk2dTextMesh coinText;
     [SerializeField]
     public glowButton btnEnd, musicBtn, continueBtn;
+    private IEnumerator blink;
 	
 	void OnEnable()
 	{
@@ -78,7 +79,7 @@ public class pauseMenu:MonoBehaviour
 		
 		menu.SetActiveRecursively(true);
 		
-		StartCoroutine(BlinkText(pauseText,1));
+		StartCoroutine(blink = BlinkText(pauseText,1));
 		
 		music_check();
         coinText.text = gameState.Instance.coins.ToString();
@@ -103,7 +104,7 @@ public class pauseMenu:MonoBehaviour
 			m.mStats.position=new Vector3(m.mStats.position.x,m.mStats.position.y,-8);
 		}
 		
-		StopCoroutine("BlinkText");
+		StopCoroutine(blink);
 		menu.SetActiveRecursively(false);
 		
         btnEnd.isPressed = false;

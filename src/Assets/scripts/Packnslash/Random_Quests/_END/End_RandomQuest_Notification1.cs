@@ -20,7 +20,7 @@ public class questEnd : base_messenger
 
     public void INI(int hpAmount, int cashAmount, int swordsAmount, string text, bool smiley) 
     {
-        happy.SetActiveRecursively(false);
+        happy.SetActiveRecursively(smiley);
         messageTextMesh.text = text;
         messageTextMesh.Commit();
         //----------

@@ -15,7 +15,7 @@ public class gui_needKeyInfo : MonoBehaviour {
 
 	void OnDisable()
 	{
-		
+		Messenger.CoRemoveListener("keyInfoGui", keyInfoGui);
 	}
 
 	IEnumerator keyInfoGui()
