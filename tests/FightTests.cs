@@ -111,6 +111,21 @@ public class FightTests
         Assert.Empty(Host.errors);
     }
 
+    // battleManager.performAttack (a round that no press starts today) frees the fight when it ends early: the monster striking first is turned into a sheep.
+    [Fact]
+    public void PerformAttackFreesTheFightWhenTheMonsterIsGone()
+    {
+        monster m = Revealed();
+        gameState.Instance.hScript.initiative = -1;
+        battleManager.use.StartCoroutine(battleManager.use.performAttack(m));
+        Host.RunSeconds(1.1f);
+        m.Polymorph();
+        Host.RunSeconds(1f);
+
+        Assert.False(battleManager.use.isAttack);
+        Assert.Empty(Host.errors);
+    }
+
     [Fact]
     public void APoisonedHeroLosesAHeartForEachCellDug()
     {

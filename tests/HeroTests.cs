@@ -138,6 +138,17 @@ public class HeroTests
         Assert.Empty(Host.errors);
     }
 
+    // paladin.AttackBack, the counter-blow (goblin.Attack_double, which nothing starts today, calls it), plays the attack.
+    [Fact]
+    public void PaladinCounterBlowPlaysItsAttack()
+    {
+        MonsterTests.Run("paladin", "1_1_1_1", 3, true, "black_knight");
+        monster k = MonsterTests.Reveal<black_knight>();
+        Hero.StartCoroutine(Hero.AttackBack(k));
+        Assert.True(Host.RunUntil(() => Hero.animation.IsPlaying(Hero.classPrefixID + "_Attack"), 1f));
+        Assert.Empty(Host.errors);
+    }
+
     [Fact]
     public void VampireDrainsBloodFromTheLiving()
     {
@@ -215,12 +226,12 @@ public class HeroTests
         Skill(Hero.skill3ID).chance = 100;
         MonsterTests.Kill(MonsterTests.Reveal<meatMan>());
         Assert.True(Hero.hasPet);
-        Assert.Equal(3, Hero.pet.hp);
+        Assert.Equal(3 + 3, Hero.pet.hp);
         monster m = MonsterTests.Reveal<meatMan>();
         int hearts = Hearts;
         MonsterTests.Strike(m);
         Assert.Equal(hearts, Hearts);
-        Assert.Equal(System.Math.Max(0, 3 - m.attRate), Hero.pet ? Hero.pet.hp : 0);
+        Assert.Equal(System.Math.Max(0, 6 - m.attRate), Hero.pet ? Hero.pet.hp : 0);
         Assert.Empty(Host.errors);
     }
 

@@ -304,5 +304,25 @@ public class MonsterTests
         Assert.Empty(Host.errors);
     }
 
+    // A vampire with the Shield (its block roll joins the blow's damage) sees the hearts a blow takes: the zombie's own attack and the common one.
+    [Theory]
+    [InlineData("zombie", 1)]
+    [InlineData("meatman", 6)]
+    public void ABlowShowsTheHeartsItTakes(string kind, int seed)
+    {
+        Run("vampire", "1_1_1_1", seed, false, kind);
+        guiController.use.AddLootToInventory(res.items_loot["Shield"]);
+        monster m = Reveal(x => x.GetType().Name.ToLower() == kind);
+        for (int i = 0; i < 4 && m; i++)
+        {
+            int hearts = Hearts;
+            Play.PressCell(m.parentTile, 0.3f);
+            Assert.Contains((hearts - Hearts).ToString(), Host.Objects.Where(g => g.active && g.name == "damageNumText").Select(g => g.GetComponent<tk2dTextMesh>().text));
+            Host.RunSeconds(3f);
+            Play.CloseMenus();
+        }
+        Assert.Empty(Host.errors);
+    }
+
     static int Hearts { get { return gameState.Instance.hp; } }
 }

@@ -977,7 +977,6 @@ public class monster : baseObject {
     
     gameState.Instance.StartCoroutine(dungeonManager.use.performFx(new Vector3(pPos.x,pPos.y-15,-8),"spell&attack_anims", classAttackFxID, 0.1f));
     gameState.Instance.StartCoroutine(soundManager.Instance.playSound(res.music[attackSound[Random.Range(0,attackSound.Length)]]));
-    damage = battleManager.use.calculateDamageToHero(damage);
     battleManager.use.StartCoroutine(guiController.use.showDamage(new Vector3(pPos.x,pPos.y - 40,pPos.z),damage));
     yield return new WaitForSeconds(0.5f);
     }

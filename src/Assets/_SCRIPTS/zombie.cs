@@ -44,7 +44,6 @@ public class zombie : monster {
         hero playerHero = gameState.Instance.hScript;
         Vector3 pPos = playerHero.selfTransform.position;
         int damage = attRate; 
-        StartCoroutine(attackAnimationHandle(pPos));
         if (target == TARGET.hero || isArena == true) {
             if (checkAssassinDodge()) {
                 yield break;
@@ -71,7 +70,6 @@ public class zombie : monster {
 
         gameState.Instance.StartCoroutine(dungeonManager.use.performFx(new Vector3(pPos.x, pPos.y - 15, -8), "spell&attack_anims", classAttackFxID, 0.1f));
         gameState.Instance.StartCoroutine(soundManager.Instance.playSound(res.music[attackSound[Random.Range(0, attackSound.Length)]]));
-            damage = battleManager.use.calculateDamageToHero(damage);
             gameState.Instance.StartCoroutine(guiController.use.showDamage(new Vector3(pPos.x, pPos.y - 40, pPos.z), damage));
         yield return new WaitForSeconds(0.5f);
     }

@@ -85,8 +85,10 @@ public class battleManager : MonoBehaviour {
 		isAttack = true;
 		Vector3 pPos = playerManager.use.heroObj.transform.position;
 		Vector3 mPos = mob.transform.position;
-		if(mob.hp <= 0)
+		if(mob.hp <= 0){
+			isAttack = false;
 			yield break;
+		}
 
 		int firstAttack_chance = UnityEngine.Random.Range(0, 101);
         if (firstAttack_chance > gameState.Instance.hScript.initiative && !gameState.Instance.hScript.isFirstStrike)
@@ -113,7 +115,7 @@ public class battleManager : MonoBehaviour {
 			StartCoroutine(guiController.use.showDamage(mPos,  dungeonManager.use.swordAmount));
             yield return new WaitForSeconds(0.6f);
 
-            if (mob == null) yield break;
+            if (mob == null) { isAttack = false; yield break; }
 
         }
         else

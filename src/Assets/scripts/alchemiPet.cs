@@ -76,7 +76,7 @@ public class alchemiPet : MonoBehaviour {
 	public void INI(cellTile c) {
 		parentTile = c;
 		hp = (System.Convert.ToInt32(gameState.Instance.playerHero.skills[gameState.Instance.hScript.skill3ID].val)) +
-			(System.Convert.ToInt32(gameState.Instance.playerHero.skills[gameState.Instance.hScript.skill3ID].val) * Mathf.CeilToInt((float)(gameState.Instance.tempDungeonNum / 30)));
+			(System.Convert.ToInt32(gameState.Instance.playerHero.skills[gameState.Instance.hScript.skill3ID].val) * Mathf.CeilToInt(gameState.Instance.tempDungeonNum / 30f));
 		if( Random.Range( 0, 101 ) > 85 ) {
 			hasPowerBuff = true;
 			dungeonManager.use.atBufs++;

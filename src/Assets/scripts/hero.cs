@@ -277,8 +277,8 @@ public class hero : MonoBehaviour
     {
         stepsMade++;
 
-        Mathf.Clamp(curseSteps--, 0, 9999);
-        Mathf.Clamp(powerBoostSteps--, 0, 9999);
+        curseSteps = Mathf.Clamp(curseSteps - 1, 0, 9999);
+        powerBoostSteps = Mathf.Clamp(powerBoostSteps - 1, 0, 9999);
 
         if (isPoisoned)
         {

@@ -80,7 +80,7 @@ public class hero_assassin : hero {
             System.Random rand = new System.Random();
             int abil2_chance = rand.Next(0, 100);
 
-            if (abil2_chance < gameState.Instance.playerHero.skills[skill2ID].chance) {
+            if (abil2_chance < gameState.Instance.playerHero.skills[skill2ID].chance && enemy.hp > 0) {
                 yield return StartCoroutine(secondAttack(tempMonster));
             }
         }

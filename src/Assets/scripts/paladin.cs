@@ -64,7 +64,7 @@ public class paladin : hero {
 
     #region abilities etc
     void ressurection() {
-        if (gameState.Instance.hp != 0) return;
+        if (gameState.Instance.hp > 0) return;
 
         if (gameState.Instance.ressurected) {
             StartCoroutine(playPerish());
@@ -183,7 +183,7 @@ public class paladin : hero {
 
         Vector3 mPos = enemy.transform.position;
 
-        PlayAnim(ANIMTYPE._Attack);
+        StartCoroutine(PlayAnim(ANIMTYPE._Attack));
         
         gameState.Instance.StartCoroutine(soundManager.Instance.playSound(res.music[attackSound[Random.Range(0, attackSound.Length)]]));
         

@@ -37,6 +37,7 @@ public class goblin : monster
 			
 			pPos = playerHero.selfTransform.position;
 			damage = attRate + doubleStrike();
+			damage = battleManager.use.calculateDamageToHero(damage);
 			damage = checkPlayerShield(damage);
 			
 			if(!gameState.Instance.hScript.hasPet) {
@@ -58,7 +59,6 @@ public class goblin : monster
 		gameState.Instance.StartCoroutine(dungeonManager.use.performFx(new Vector3(pPos.x, pPos.y - 15f, -8f), "spell&attack_anims", classAttackFxID, 0.1f));
 		gameState.Instance.StartCoroutine(soundManager.Instance.playSound(res.music[attackSound[Random.Range(0, attackSound.Length)]]));
 										
-		damage = battleManager.use.calculateDamageToHero(damage);
 		battleManager.use.StartCoroutine(guiController.use.showDamage(new Vector3(pPos.x, pPos.y - 40f, pPos.z), damage));
 		yield return new WaitForSeconds(0.5f);
 	}

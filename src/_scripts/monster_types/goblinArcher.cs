@@ -98,8 +98,6 @@ public class goblinArcher : monster
 		Vector3 pPos = playerHero.selfTransform.position;
 		int damage = attRate;
 		
-		StartCoroutine(attackAnimationHandle(pPos));
-		
 		if(target == TARGET.hero || isArena)
 		{
 			PlayAnim(ANIMTYPE._Attack);
@@ -131,7 +129,6 @@ public class goblinArcher : monster
 		gameState.Instance.StartCoroutine(dungeonManager.use.performFx(new Vector3(pPos.x, pPos.y - 15f, -8f), "spell&attack_anims", classAttackFxID, 0.1f));
 		gameState.Instance.StartCoroutine(soundManager.Instance.playSound(res.music[attackSound[Random.Range(0, attackSound.Length)]]));
 										
-		damage = battleManager.use.calculateDamageToHero(damage);
 		battleManager.use.StartCoroutine(guiController.use.showDamage(new Vector3(pPos.x, pPos.y - 40f, pPos.z), damage));
 		yield return new WaitForSeconds(0.5f);
 	}
