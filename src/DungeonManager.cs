@@ -77,7 +77,7 @@ public int initiativeChance=1;
 
 public int goldAmount{
 	get {return gameState.Instance.coins;}
-	set {achieveState.Instance.coinTOTAL+=value;gameState.Instance.coins=value;}
+	set {achieveState.Instance.coinTOTAL+=Mathf.Max(0,value-gameState.Instance.coins);gameState.Instance.coins=value;}
 }
 
 public int heartAmount{
@@ -341,7 +341,7 @@ IEnumerator checkEnemies(){
 	int val=use.allMobs.Count;
 	if (killedEnemies==val){
 		enemiesKilled ();
-		killedEnemies=-1;
+		_killedEnemies=-1;
 		}
 	}
 
@@ -618,7 +618,7 @@ public void restoreHealth(int times){
 
 
 public void createKey(Vector3 pos){
-	if(key.selfTransform==null)return;
+	if(key==null||key.selfTransform==null)return;
 	Transform tempTransform=key.selfTransform;
 	tempTransform.position=new Vector3(pos.x,pos.y+30,pos.z);
 	key.spr.Play("spark_key");
@@ -628,7 +628,7 @@ public void createKey(Vector3 pos){
 }
 
 
-public struct keyStruct{
+public class keyStruct{
 	public GameObject keyObj;
 	public GameObject keyPrefab;
 	public tk2dAnimatedSprite spr;

@@ -96,6 +96,7 @@ public class PauseAndPromptTests
         Player.Press(goldCell.container, 2f);
         int coins = achieveState.Instance.coinTOTAL;
         Assert.True(coins > 0);
+        Assert.Equal(gameState.Instance.coins, coins);
         RunEndTests.FightUntil(() => gameState.Instance.hp < 70);
         Assert.True(gameState.Instance.hp < 70);
         Assert.Equal(28f, achieveState.Instance.progress["grp.Tank"], 3);

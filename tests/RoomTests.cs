@@ -33,7 +33,7 @@ public class RoomTests
         cellTile c = Run(3, 450);
         Shop(c);
         Assert.Equal("150", Text("menu_weaponUpgrade(Clone)", "price"));
-        int at = At;
+        int at = At, total = achieveState.Instance.coinTOTAL;
 
         Player.Press("buyHP");
         Assert.Equal(300, Coins);
@@ -46,6 +46,7 @@ public class RoomTests
         Assert.Equal(80, Hp);
 
         Player.Press("menuExitShop");
+        Assert.Equal(total, achieveState.Instance.coinTOTAL);
         Assert.Null(Player.Find("menu_weaponUpgrade(Clone)"));
         Assert.False(dungeonManager.isGamePaused);
         Assert.Empty(Host.errors);
@@ -108,6 +109,23 @@ public class RoomTests
         Assert.Equal(content, c._contains);
         if (content == cellTile.CONTAINS.monster) Assert.True(dungeonManager.use.activeMobs.ContainsKey(c.id));
         else Assert.NotNull(c.container.GetComponent<gold>());
+        Assert.Empty(Host.errors);
+    }
+
+    // Dungeon 20 has placed its ranged units; seed 46 makes a pot roll a ranged kind: it rolls again and still lies in ambush.
+    [Fact]
+    public void APotAmbushWithNoRangedUnitLeftRollsAgain()
+    {
+        Play.Continue("paladin_20_0_none_10_1_0");
+        Play.CloseMenus();
+        cellTile c = Play.FindCell(x => !x.opened && !x.filled && Play.OpenWayTo(x));
+        dungeonGenerator.use.AddPot(c);
+        Play.PressCell(c);
+        Random.seed = 46;
+        Play.PressCell(c);
+
+        Assert.Equal(cellTile.CONTAINS.monster, c._contains);
+        Assert.True(dungeonManager.use.activeMobs.ContainsKey(c.id));
         Assert.Empty(Host.errors);
     }
 
@@ -316,6 +334,26 @@ public class RoomTests
         Assert.False(dungeonManager.use.isArena);
         Assert.Equal(0f, Camera.main.transform.position.x);
         Assert.False(dungeonManager.isGamePaused);
+        Assert.Empty(Host.errors);
+    }
+
+    // A second pit placed on that level stays put when the arena is entered through the first.
+    [Fact]
+    public void OnlyThePressedMonsterPitLeadsToTheArena()
+    {
+        Run(92);
+        var cells = dungeonGenerator.use.cellTilesList;
+        Play.PressCell(cells[3]);
+        cellTile d = Play.FindCell(x => !x.opened && !x.filled && Play.OpenWayTo(x));
+        dungeonGenerator.use.AddMonsterPit(d);
+        Play.PressCell(d);
+        Play.PressCell(cells[2]);
+        Play.PressCell(cells[2]);
+        Player.Press("arenaEntrance");
+
+        Assert.True(dungeonManager.use.isArena);
+        Assert.True(cells[2].container == null);
+        Assert.NotNull(d.container.GetComponent<monsterPit>());
         Assert.Empty(Host.errors);
     }
 

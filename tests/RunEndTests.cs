@@ -73,6 +73,7 @@ public class RunEndTests
         Assert.True(dungeonManager.use.haveMasterKey);
         Assert.False(key.active);
         Assert.Equal(exitObj.transform.position.x, key.transform.position.x, 1);
+        Assert.Equal(exitObj.transform.position.y, key.transform.position.y, 1);
         Assert.Equal(keyIcon.GetSpriteIdByName("masterKeyNormal"), keyIcon.spriteId);
 
         Player.Press(exitObj, 6f);

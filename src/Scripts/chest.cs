@@ -93,7 +93,7 @@ public class chest : baseObject
         {
             iconSprite.color = new Color(0, 0, 0, 0);
             yield return new WaitForSeconds(t * 0.02f);
-            iconSprite.color = new Color(0, 0, 0, 1);
+            iconSprite.color = new Color(1, 1, 1, 1);
             yield return new WaitForSeconds(t * 0.02f);
             t--;
         }

@@ -694,7 +694,7 @@ public class cellTile
         {
             if (dungeonGenerator.use.allowedRangedUnits <= 0)
             {
-                AddMonster();
+                AddMonsterBarrel();
                 return;
 
             }
@@ -1050,7 +1050,7 @@ public class cellTile
         monster ms = monPrefab.GetComponent<monster>();
         if (ms.weaponType == monster.WEAPONTYPE.ranged && dungeonGenerator.use.allowedRangedUnits <= 0)
         {
-            AddMonster();
+            AddArenaMonster();
             return;
         }
         container = UnityEngine.Object.Instantiate(monPrefab, new Vector3(selfObject.transform.position.x, selfObject.transform.position.y, 50 + row * 2), Quaternion.identity) as GameObject;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Xml;
+using System.Globalization;
 using System.Collections.Generic;
 
 public class xmlParser : MonoBehaviour {
@@ -118,6 +119,7 @@ public class xmlParser : MonoBehaviour {
             XmlNodeList ndChildList = node.ChildNodes;
             XmlAttribute attribute = node.Attributes[0];
             itemName = attribute.Value;
+            isCast = false; cost = 0; saltype = "hearts"; durValue = 1; dmgValue = 0;
 
             foreach (XmlNode ndChild in ndChildList) {
                 if (ndChild.Name == "iconSpriteID") {
@@ -217,25 +219,25 @@ public class xmlParser : MonoBehaviour {
                 } else if (ndChild.Name == "skillID") {
                     skillID = ndChild.InnerText;
                 } else if (ndChild.Name == "skillPower") {
-                    power = Convert.ToSingle(ndChild.InnerText);
+                    power = Convert.ToSingle(ndChild.InnerText, CultureInfo.InvariantCulture);
                 } else if (ndChild.Name == "skillPower2") {
-                    power2 = Convert.ToSingle(ndChild.InnerText);
+                    power2 = Convert.ToSingle(ndChild.InnerText, CultureInfo.InvariantCulture);
                 } else if (ndChild.Name == "skillPower3") {
-                    power3 = Convert.ToSingle(ndChild.InnerText);
+                    power3 = Convert.ToSingle(ndChild.InnerText, CultureInfo.InvariantCulture);
                 } else if (ndChild.Name == "skillPower4") {
-                    power4 = Convert.ToSingle(ndChild.InnerText);
+                    power4 = Convert.ToSingle(ndChild.InnerText, CultureInfo.InvariantCulture);
                 } else if (ndChild.Name == "skillChance") {
-                    chance = Convert.ToSingle(ndChild.InnerText);
+                    chance = Convert.ToSingle(ndChild.InnerText, CultureInfo.InvariantCulture);
                 } else if (ndChild.Name == "skillPrice") {
                     price = Convert.ToInt32(ndChild.InnerText);
                 } else if (ndChild.Name == "skillMod") {
-                    mod = Convert.ToSingle(ndChild.InnerText);
+                    mod = Convert.ToSingle(ndChild.InnerText, CultureInfo.InvariantCulture);
                 } else if (ndChild.Name == "skillMod2") {
-                    mod2 = Convert.ToSingle(ndChild.InnerText);
+                    mod2 = Convert.ToSingle(ndChild.InnerText, CultureInfo.InvariantCulture);
                 } else if (ndChild.Name == "skillMod3") {
-                    mod3 = Convert.ToSingle(ndChild.InnerText);
+                    mod3 = Convert.ToSingle(ndChild.InnerText, CultureInfo.InvariantCulture);
                 } else if (ndChild.Name == "skillMod4") {
-                    mod4 = Convert.ToSingle(ndChild.InnerText);
+                    mod4 = Convert.ToSingle(ndChild.InnerText, CultureInfo.InvariantCulture);
                 }
             }
         }

@@ -310,7 +310,6 @@ public class guiController : MonoBehaviour {
 		case CURTYPE.coins:
 			initAmount = dungeonManager.use.goldAmount;
 			dungeonManager.use.goldAmount+=amount;
-			achieveState.Instance.coinTOTAL +=amount;
 			_amount = dungeonManager.use.goldAmount;
 			break;
 		case CURTYPE.blueCrystalls:

@@ -256,7 +256,7 @@ public class gameState : MonoBehaviour
 
     public IEnumerator _continueGame()
     {
-        string desc = PlayerPrefs.GetString("saveData_vars", "paladin_1_0_none_80_1");
+        string desc = PlayerPrefs.GetString("saveData_vars", "paladin_1_0_none_80_1_0");
         string[] descArray = desc.Split('_');
 
         heroType = (HEROTYPE_ENUM)Enum.Parse(typeof(HEROTYPE_ENUM), descArray[0]);

@@ -405,7 +405,7 @@ public class playerManager : MonoBehaviour
 
             step = _p.Spawn(new Vector3(pathList[i].selfObject.transform.position.x, pathList[i].selfObject.transform.position.y, 100), Quaternion.identity);
             sprite = step.GetComponent<tk2dSprite>();
-            step.AddComponent<path_footStepHandler>();
+            if (step.GetComponent<path_footStepHandler>() == null) step.AddComponent<path_footStepHandler>();
             pD.scripts.Add(step.GetComponent<path_footStepHandler>());
             pD.selfSprites.Add(sprite);
         }

@@ -12,6 +12,11 @@ using System.Collections;
 		Messenger.CoAddListener("arenaEntrance", showArena);
 		}
 	
+	public void OnDisable()
+		{
+		Messenger.CoRemoveListener("arenaEntrance", showArena);
+		}
+	
 	
 	
 	public override IEnumerator clicked() {
@@ -32,6 +37,7 @@ using System.Collections;
 	}
 	
 	IEnumerator showArena() {
+		if(script==null) yield break;
 		yield return StartCoroutine(script.menuExit());
 		Messenger.Broadcast<bool>("gamePaused",true);
 		dungeonManager.use.StartCoroutine(dungeonManager.use.showArena());
