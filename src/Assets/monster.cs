@@ -1157,8 +1157,8 @@ public class monster : baseObject {
 
         guiController.use.createLootInfo(2,"mood",gameObject.transform.position,"+ ");
         gameState.Instance.moodButton.moodVal += 2;
-		int sunCount = 2 * Mathf.RoundToInt(gameState.Instance.tempDungeonNum);
-        guiController.use.createCurrencyInformer(sunCount, "coins");
+		int coinAmount = 2 * Mathf.RoundToInt(gameState.Instance.tempDungeonNum);
+        guiController.use.createCurrencyInformer(coinAmount, "coins");
 	    
 	    if(gameState.Instance.tempDungeonNum > 5)
 	    {

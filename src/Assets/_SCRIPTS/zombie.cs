@@ -26,8 +26,8 @@ public class zombie : monster {
     }
 
     public void curseHero(hero hScript) {
-        float attackDefSub = 0.4f;
-        if (Random.Range(0f, 1.1f) <= attackDefSub) {
+        float curseChance = 0.4f;
+        if (Random.Range(0f, 1.1f) <= curseChance) {
             hScript.StartCoroutine(hScript.curse());
         }
     }

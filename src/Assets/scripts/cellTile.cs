@@ -376,8 +376,8 @@ public class cellTile
     {
 		dungeonManager.use.openCellsCashed++;
         if (iconSpriteObj != null) UnityEngine.Object.Destroy(iconSpriteObj);
-		string[] deathSoundKeys = {"block1","block2"};
-		dungeonGenerator.use.StartCoroutine(soundManager.Instance.playSound(res.music[deathSoundKeys[UnityEngine.Random.Range(0,2)]]));
+		string[] blockSoundKeys = {"block1","block2"};
+		dungeonGenerator.use.StartCoroutine(soundManager.Instance.playSound(res.music[blockSoundKeys[UnityEngine.Random.Range(0,2)]]));
 		gameState.Instance.cellsOpened++;
        
         selfSprite.spriteId = selfSprite.GetSpriteIdByName(sprOpenedTileID);
@@ -445,8 +445,8 @@ public class cellTile
 	#endregion 
     public void OpenAmbush()
     {
-		string[] deathSoundKeys = {"block1","block2"};
-		dungeonGenerator.use.StartCoroutine(soundManager.Instance.playSound(res.music[deathSoundKeys[UnityEngine.Random.Range(0,2)]]));
+		string[] blockSoundKeys = {"block1","block2"};
+		dungeonGenerator.use.StartCoroutine(soundManager.Instance.playSound(res.music[blockSoundKeys[UnityEngine.Random.Range(0,2)]]));
 		gameState.Instance.cellsOpened++;
 
 		 dungeonManager.use.openCellsCashed++;

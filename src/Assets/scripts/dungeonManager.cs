@@ -645,13 +645,13 @@ public class keyStruct{
 		BoxCollider tempBoxCol=tempObj.AddComponent<BoxCollider>();
 		tempBoxCol.size=new Vector3(100,150,0.1f);
 		
-		eventObject tempSpr=tempObj.AddComponent<eventObject>();
-		tempSpr.eventName="openDoor";
-		tempSpr.isCoroutine=true;
-		tempSpr.isDestroy=false;
+		eventObject tempEvent=tempObj.AddComponent<eventObject>();
+		tempEvent.eventName="openDoor";
+		tempEvent.isCoroutine=true;
+		tempEvent.isDestroy=false;
 		
 		spr=tempObj.GetComponent<tk2dAnimatedSprite>();
-		tempSpr.selfSprite=spr;
+		tempEvent.selfSprite=spr;
 		spr.SwitchCollectionAndSprite(dungeonManager.use.sprDatas[0],22);
 		spr.anim=Resources.Load("animations/spriteAnimations",typeof(tk2dSpriteAnimation)) as  tk2dSpriteAnimation; 
 		}

@@ -13,7 +13,7 @@ public class gui_greedyDoor : MonoBehaviour {
   public bool isPressed = false;
   private int tempValue;
   private currencyController curScript;
-  private greedyDoor challengeScript;
+  private greedyDoor doorScript;
   
   public enum TYPE {
     gold,
@@ -64,7 +64,7 @@ public class gui_greedyDoor : MonoBehaviour {
     gameState.Instance.StartCoroutine(soundManager.Instance.playSound(res.music["Vorota_open"]));
     yield return StartCoroutine(tween.use.Slide(this.menu.transform, transform.position.y, transform.position.y + 600f, 0.05f, tween.SIDE.VERT));
     
-    challengeScript.StartCoroutine (challengeScript.openDoor ());
+    doorScript.StartCoroutine (doorScript.openDoor ());
 
     Destroy(gameObject);
     yield return 0;
@@ -81,7 +81,7 @@ public class gui_greedyDoor : MonoBehaviour {
     dungeonManager.use.StartCoroutine(curScript.coHide());
     yield return StartCoroutine(tween.use.Slide(this.menu.transform, transform.position.y, transform.position.y + 600f, 0.05f, tween.SIDE.VERT));
 
-    challengeScript.StartCoroutine (challengeScript.returnBackToDoor ());
+    doorScript.StartCoroutine (doorScript.returnBackToDoor ());
 
     Destroy(gameObject);
     yield return 0;
@@ -99,8 +99,8 @@ public class gui_greedyDoor : MonoBehaviour {
     yield return 0;
   }
   
-  public void INI(int i, greedyDoor challengeScript) {
-    this.challengeScript = challengeScript;
+  public void INI(int i, greedyDoor doorScript) {
+    this.doorScript = doorScript;
     bool afford = true;
     affordText.gameObject.active = false;
     

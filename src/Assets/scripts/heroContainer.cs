@@ -172,12 +172,12 @@ public class heroContainer : MonoBehaviour {
 
         heroes[curHero.ToString()].heroObj.SetActiveRecursively(true);
 
-        statContainer hp = calculateParams();
+        statContainer bonus = calculateParams();
 
-        this.hp = heroes[curHero.ToString()].stateHP + (int)hp.hp;
-        attRate = heroes[curHero.ToString()].stateAttack + (int)hp.at;
-        initiativeRate = (int)heroes[curHero.ToString()].stateInitiative + (int)hp.init;
-        critChance = (int)heroes[curHero.ToString()].stateCrit + (int)hp.crit;
+        this.hp = heroes[curHero.ToString()].stateHP + (int)bonus.hp;
+        attRate = heroes[curHero.ToString()].stateAttack + (int)bonus.at;
+        initiativeRate = (int)heroes[curHero.ToString()].stateInitiative + (int)bonus.init;
+        critChance = (int)heroes[curHero.ToString()].stateCrit + (int)bonus.crit;
 
         gameState.Instance.playerHero = heroes[curHero.ToString()];
 
@@ -188,19 +188,19 @@ public class heroContainer : MonoBehaviour {
 
     public void showHero(int val)
     {
-        gameState.HEROTYPE_ENUM newHero = (gameState.HEROTYPE_ENUM)val;
+        gameState.HEROTYPE_ENUM prevHero = (gameState.HEROTYPE_ENUM)val;
         gameState.HEROTYPE_ENUM curHero = gameState.Instance.heroType;
 
-        heroes[newHero.ToString()].heroObj.SetActiveRecursively(false);
+        heroes[prevHero.ToString()].heroObj.SetActiveRecursively(false);
 
-        statContainer hp = calculateParams();
+        statContainer bonus = calculateParams();
 
         heroes[curHero.ToString()].heroObj.SetActiveRecursively(true);
-        this.hp = heroes[curHero.ToString()].stateHP + (int)hp.hp;
+        this.hp = heroes[curHero.ToString()].stateHP + (int)bonus.hp;
 
-        attRate = heroes[curHero.ToString()].stateAttack + (int)hp.at;
-        initiativeRate = (int)heroes[curHero.ToString()].stateInitiative + (int)hp.init;
-        critChance = (int)heroes[curHero.ToString()].stateCrit + (int)hp.crit;
+        attRate = heroes[curHero.ToString()].stateAttack + (int)bonus.at;
+        initiativeRate = (int)heroes[curHero.ToString()].stateInitiative + (int)bonus.init;
+        critChance = (int)heroes[curHero.ToString()].stateCrit + (int)bonus.crit;
 
         gameState.Instance.playerHero = heroes[curHero.ToString()];
         showSkills();
@@ -215,13 +215,13 @@ public class heroContainer : MonoBehaviour {
     {
         gameState.HEROTYPE_ENUM curHero = gameState.Instance.heroType;
 
-        statContainer hp = calculateParams();
+        statContainer bonus = calculateParams();
 
-        this.hp = heroes[curHero.ToString()].stateHP + (int)hp.hp;
+        this.hp = heroes[curHero.ToString()].stateHP + (int)bonus.hp;
 
-        attRate = heroes[curHero.ToString()].stateAttack + (int)hp.at;
-        initiativeRate = (int)heroes[curHero.ToString()].stateInitiative + (int)hp.init;
-        critChance = (int)heroes[curHero.ToString()].stateCrit + (int)hp.crit;
+        attRate = heroes[curHero.ToString()].stateAttack + (int)bonus.at;
+        initiativeRate = (int)heroes[curHero.ToString()].stateInitiative + (int)bonus.init;
+        critChance = (int)heroes[curHero.ToString()].stateCrit + (int)bonus.crit;
         
         text_hp.text = this.hp.ToString();
         text_attack.text = attRate.ToString();

@@ -172,14 +172,14 @@ public class iconArtefact : MonoBehaviour
         }
     }
 
-    public IEnumerator moveTo(Transform obRotate, Vector3 end, float timer)
+    public IEnumerator moveTo(Transform obTransform, Vector3 end, float timer)
     {
-        Vector3 start = obRotate.position;
+        Vector3 start = obTransform.position;
         float t = 0.0f;
         while (t < 1)
         {
             t += Time.deltaTime * (1 / timer);
-            obRotate.position = Vector3.Lerp(start, end, t);
+            obTransform.position = Vector3.Lerp(start, end, t);
 
             yield return 0;
         }

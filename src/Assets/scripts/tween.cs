@@ -105,17 +105,17 @@ public class tween : MonoBehaviour
         tempObjects.Add(eventName, o);
         Messenger.AddListener<string>("destroy_" + eventName.ToString(), DestroyObject);
         float t = 0f;
-        bool fadeOut = true;
+        bool fadeIn = true;
         while (o)
         {
             t += Time.deltaTime * 2f;
             if (t > 1f)
             {
-                if (fadeOut == true) { fadeOut = false; }
-                else { fadeOut = true; }
+                if (fadeIn == true) { fadeIn = false; }
+                else { fadeIn = true; }
                 t = 0f;
             }
-            if (fadeOut)
+            if (fadeIn)
             {
                 _text.color = new Color(_text.color.r, _text.color.g, _text.color.b, Mathf.Lerp(0f, 1f, 1f - Mathf.Cos(t * Mathf.PI * 0.5f)));
                 _text.Commit();
@@ -142,7 +142,7 @@ public class tween : MonoBehaviour
         _text.Commit();
         float t = 0f;
         float _t = 0f;
-        bool fadeOut = true;
+        bool fadeIn = true;
         while (o)
         {
             t += Time.deltaTime * 2f;
@@ -151,11 +151,11 @@ public class tween : MonoBehaviour
 
             if (t > 1f)
             {
-                if (fadeOut == true) { fadeOut = false; }
-                else { fadeOut = true; }
+                if (fadeIn == true) { fadeIn = false; }
+                else { fadeIn = true; }
                 t = 0f;
             }
-            if (fadeOut)
+            if (fadeIn)
             {
                 _text.color = new Color(_text.color.r, _text.color.g, _text.color.b, Mathf.Lerp(0f, 1f, 1f - Mathf.Cos(t * Mathf.PI * 0.5f)));
                 _text.Commit();
@@ -1195,14 +1195,14 @@ public class tween : MonoBehaviour
     public IEnumerator tk2dScaleObject(GameObject ob, float end, float timer, bool on)
     {
 
-        tk2dSprite obTransform = ob.GetComponent<tk2dSprite>();
-        Vector3 startScale = obTransform.scale;
+        tk2dSprite obSprite = ob.GetComponent<tk2dSprite>();
+        Vector3 startScale = obSprite.scale;
         ob.active = true;
         float t = 0f;
         while (t < 1f)
         {
             t += Time.deltaTime * (1f / timer);
-            obTransform.scale = new Vector3(Mathf.Lerp(startScale.x, end, 1f - Mathf.Cos(t * Mathf.PI * 0.5f)), Mathf.Lerp(startScale.y, end, 1f - Mathf.Cos(t * Mathf.PI * 0.5f)), Mathf.Lerp(startScale.z, end, 1f - Mathf.Cos(t * Mathf.PI * 0.5f)));
+            obSprite.scale = new Vector3(Mathf.Lerp(startScale.x, end, 1f - Mathf.Cos(t * Mathf.PI * 0.5f)), Mathf.Lerp(startScale.y, end, 1f - Mathf.Cos(t * Mathf.PI * 0.5f)), Mathf.Lerp(startScale.z, end, 1f - Mathf.Cos(t * Mathf.PI * 0.5f)));
 
             yield return 0;
         }

@@ -168,10 +168,10 @@ public class xmlParser : MonoBehaviour {
         string iconID = null;
 
         foreach (XmlNode node in ndList) {
-            XmlAttribute attribute1 = node.Attributes[0];
-            XmlAttribute attributeID = node.Attributes[1];
-            abilityID = attribute1.Value;
-            iconID = attributeID.Value;
+            XmlAttribute idAttribute = node.Attributes[0];
+            XmlAttribute iconAttribute = node.Attributes[1];
+            abilityID = idAttribute.Value;
+            iconID = iconAttribute.Value;
             dicToReturn.Add(abilityID, new string[] {abilityID, iconID});
         }
         print("LOAD ABILITIES DONE");

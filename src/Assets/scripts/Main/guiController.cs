@@ -479,7 +479,7 @@ public class guiController : MonoBehaviour {
 				if (_tempList[i]._item.quantity == item.QUANTITY.consumable || _tempList[i]._item.durability > 1)
 					_item.numberText.gameObject.active = true;
 				
-				_item.state = btn_weaponLoot.STATE.filled;
+				_item.state = btn_baseLoot.STATE.filled;
 				_item.amount=_tempList[i].amount;
 				_item._item=_tempList[i]._item;
 				
@@ -589,7 +589,7 @@ public class guiController : MonoBehaviour {
 
 	public void AddLoot(item_loot _item){
 		foreach (inv_loot item in gameState.Instance.inventory_loot) {
-			if (item.state == btn_weaponLoot.STATE.opened){
+			if (item.state == btn_baseLoot.STATE.opened){
 				item.selfSprite.spriteId = item.selfSprite.GetSpriteIdByName(_item.sprID);
 				item.state = btn_baseLoot.STATE.filled;
 				item._item=_item;
@@ -632,7 +632,7 @@ public class guiController : MonoBehaviour {
 		foreach (btn_spellLoot item in gameState.Instance.inventory_spells){
 			if (item.state == btn_spellLoot.STATE.opened){
 				item.selfSprite.spriteId = item.selfSprite.GetSpriteIdByName(_item.sprID);
-				item.state = btn_weaponLoot.STATE.filled;
+				item.state = btn_baseLoot.STATE.filled;
 				item._item=_item;	
 				item.amount=_item.durability;
 				use.StartCoroutine(item.flash());

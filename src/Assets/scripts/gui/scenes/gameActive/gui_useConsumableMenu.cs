@@ -109,7 +109,7 @@ public class gui_useConsumableMenu : MonoBehaviour {
 		
 		script.salvageVals = _item.salvageCost;
 		script._currentCell = _currentCell;
-		string chestTypeStr = _item.salvage_type.ToString();
+		string salvageTypeStr = _item.salvage_type.ToString();
 		
 		bool tempSellFull = false;
 		if(_item.loot_type == item.LOOT_TYPE.loot)
@@ -117,7 +117,7 @@ public class gui_useConsumableMenu : MonoBehaviour {
 			tempSellFull = true;
 		}
 		
-		script.ini((gui_salvageMenu.TYPE)System.Enum.Parse(typeof(gui_salvageMenu.TYPE), chestTypeStr), tempSellFull);
+		script.ini((gui_salvageMenu.TYPE)System.Enum.Parse(typeof(gui_salvageMenu.TYPE), salvageTypeStr), tempSellFull);
 		
 		
 		runeInfoObject.SetActiveRecursively(false);
