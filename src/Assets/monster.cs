@@ -572,7 +572,7 @@ public class monster : baseObject {
 	{
 		if(!transform.Find("shadow"))
 			return;
-        Transform shadow_transform = transform.Find("shadow").transform;
+        Transform shadow_transform = transform.Find("shadow");
 		shadow_transform.position = new Vector3(shadow_transform.position.x,shadow_transform.position.y,dungeonManager.use.TileList[cellID].selfObject.transform.position.z -1);
 	}
 
@@ -749,7 +749,7 @@ public class monster : baseObject {
 	markPrefabs.Clear();
 	dungeonManager.use.checkMobs(this);
 	GameObject textObj = Instantiate(dungeonManager.use.textPrefab,new Vector3(gameObject.transform.position.x - 25,gameObject.transform.position.y + 25, -8),Quaternion.identity)as GameObject;
-	textObj.layer = 9;
+	textObj.layer = dungeonManager.guiLayerId;
 	textObj.transform.parent = transform;
 	tk2dTextMesh txt = textObj.GetComponent<tk2dTextMesh>();
 	txt.scale = new Vector3(0.8f,0.8f,0.8f);
@@ -784,7 +784,7 @@ public class monster : baseObject {
 	stepVal = 3;
 	changeColor(new Color(0,120f/255,0,1));
 	GameObject textObj = Instantiate(dungeonManager.use.textPrefab,new Vector3(gameObject.transform.position.x - 25,gameObject.transform.position.y + 25, -8),Quaternion.identity)as GameObject;
-	textObj.layer = 9;
+	textObj.layer = dungeonManager.guiLayerId;
 	textObj.transform.parent = transform;
 	tk2dTextMesh txt = textObj.GetComponent<tk2dTextMesh>();
 	txt.scale = new Vector3(0.8f,0.8f,0.8f);
@@ -842,7 +842,7 @@ public class monster : baseObject {
 	dungeonManager.use.checkMobs(this);
 	
 	GameObject textObj = Instantiate(dungeonManager.use.textPrefab,new Vector3(gameObject.transform.position.x - 25,gameObject.transform.position.y + 25, -8),Quaternion.identity)as GameObject;
-	textObj.layer = 9;
+	textObj.layer = dungeonManager.guiLayerId;
 	textObj.transform.parent = transform;
 	tk2dTextMesh txt = textObj.GetComponent<tk2dTextMesh>();
 	txt.scale = new Vector3(0.8f,0.8f,0.8f);

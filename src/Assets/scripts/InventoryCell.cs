@@ -55,10 +55,10 @@ public class InventoryCell {
     this.iconSprite = sprite.GetComponent<tk2dSprite>();
     this.iconSprite.SwitchCollectionAndSprite(dungeonManager.use.sprDatas[6],38);
     this.iconSprite.color = new Color(0,0,0,1f);
-    sprite.layer = 14;
+    sprite.layer = dungeonManager.guiActionBarId;
 
     // re-layering
-    this.cell.layer = 14;
+    this.cell.layer = dungeonManager.guiActionBarId;
 
 
     BoxCollider _bCol = this.cell.AddComponent<BoxCollider>();
@@ -80,7 +80,7 @@ public class InventoryCell {
     this.amountText.anchor = TextAnchor.MiddleCenter;
     this.amountText.scale = new Vector3(0.6f, 0.6f, 0.6f);
     this.amountText.Commit();
-    textbox.layer = 14;
+    textbox.layer = dungeonManager.guiActionBarId;
 
     textbox.SetActiveRecursively(false);
   }
@@ -188,7 +188,7 @@ public class InventoryCell {
     this.qualitySprite.SwitchCollectionAndSprite(dungeonManager.use.sprDatas[6],38);
     this.qualitySprite.spriteId = this.qualitySprite.GetSpriteIdByName(qualityName);
     this.qualitySprite.color = new Color(0,0,0,1f);
-    sprite.layer = 14;
+    sprite.layer = dungeonManager.guiActionBarId;
   }
 
   public IEnumerator flash() {
@@ -261,7 +261,7 @@ public class InventoryCell {
       GameObject _lock = UnityEngine.Object.Instantiate(sprObjPrefab, new Vector3(0,0,0), Quaternion.identity) as GameObject; 
       _lock.transform.parent = this.cell.transform;
       _lock.transform.localPosition = new Vector3(0f, 0, -1f);
-      _lock.layer = 9;
+      _lock.layer = dungeonManager.guiLayerId;
       _lock.name = "icon_cell";
       this.miskSprite = _lock.GetComponent<tk2dSprite>();
       this.miskSprite.SwitchCollectionAndSprite(dungeonManager.use.sprDatas[2],29);

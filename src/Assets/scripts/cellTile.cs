@@ -142,7 +142,6 @@ public class cellTile
         this.selfObject.transform.eulerAngles = new Vector3(0, 0, UnityEngine.Random.Range(0,4) * 90);
         this.biomType = biomType;
         selfSprite.scale = new Vector3(1.2f, 1.2f, 1.2f);
-         ;
         incognitaSprite.scale = new Vector3(1.2f, 1.2f, 1.2f);
 
         tk2dSprite shadow = selfObject.transform.Find("shadow").GetComponent<tk2dSprite>();

@@ -76,7 +76,7 @@ public class dungeonGenerator : MonoBehaviour
         {
             for (int j = 0; j < columns; j++)
             {
-                GameObject newCell = Instantiate(cellPrefab, new Vector3(62.5f + j * 128f, 240.5f + i * 128f, 100 - (((columns * i) + j) * 0.1f)), Quaternion.identity) as GameObject; ;
+                GameObject newCell = Instantiate(cellPrefab, new Vector3(62.5f + j * 128f, 240.5f + i * 128f, 100 - (((columns * i) + j) * 0.1f)), Quaternion.identity) as GameObject;
 
                 cellTile cell = new cellTile(newCell, columns * i + j, i, j, cellTile.BIOMTYPE.castle);
                 cellTilesList.Add(cell);
@@ -94,7 +94,7 @@ public class dungeonGenerator : MonoBehaviour
         {
             for (int j = columns; j < columns + 3; j++)
             {
-                GameObject newCell = Instantiate(cellPrefab, new Vector3(-1240f + j * 128f, -270f + i * 128f, 100 - (((columns * i) + j) * 0.1f)), Quaternion.identity) as GameObject; ;
+                GameObject newCell = Instantiate(cellPrefab, new Vector3(-1240f + j * 128f, -270f + i * 128f, 100 - (((columns * i) + j) * 0.1f)), Quaternion.identity) as GameObject;
                 cellTile cell = new cellTile(newCell, columns + 3 * i + j + 2, i, j, cellTile.BIOMTYPE.castle, 1);
                 arenaList.Add(cell);
                 dungeonManager.use.TileList.Add(cell);

@@ -66,7 +66,7 @@ public class greedyDoor : baseObject
         if (isClicked) yield break;
         isClicked = true;
 
-        GameObject o = Instantiate(res.menus["menu_greedyDoor"] as GameObject, new Vector3(320f,
+        GameObject o = Instantiate(res.menus["menu_greedyDoor"], new Vector3(320f,
             480f, 0), Quaternion.identity) as GameObject;
 
 

@@ -113,7 +113,6 @@ public class gui_challengeDoor : base_messenger {
       break;
     case TYPE.loot:
       challenge3Obj.SetActiveRecursively(true);
-      challenge3Obj.SetActiveRecursively(true);
       discr = challenge3Obj.transform.Find("info").GetComponent<tk2dTextMesh> ();
       discr.text = txt;
       discr.maxChars = txt.Length;

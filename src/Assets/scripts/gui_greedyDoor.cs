@@ -108,21 +108,21 @@ public class gui_greedyDoor : MonoBehaviour {
     
     switch(type) {
     case TYPE.gold:
-      curScript = (currencyController)guiController.use.showCurrency(dungeonManager.use.goldAmount, "coins");
+      curScript = guiController.use.showCurrency(dungeonManager.use.goldAmount, "coins");
       feeSpr.spriteId = 13;
       feeSpr.scale = new Vector3(0.8f, 0.8f, 0.8f);
       tempValue = 50;
       if(tempValue > dungeonManager.use.goldAmount) afford = false;
       break;
     case TYPE.hearts:
-      curScript = (currencyController)guiController.use.showCurrency(dungeonManager.use.heartAmount, "hearts");
+      curScript = guiController.use.showCurrency(dungeonManager.use.heartAmount, "hearts");
       feeSpr.spriteId = 15;
       feeSpr.scale = new Vector3(1, 1, 1);
       tempValue = Mathf.CeilToInt(gameState.Instance.tempDungeonNum / 2f);
       if(tempValue >= dungeonManager.use.heartAmount) afford = false;
       break;
     case TYPE.attack:
-      curScript = (currencyController)guiController.use.showCurrency(dungeonManager.use.swordAmount, "swords");
+      curScript = guiController.use.showCurrency(dungeonManager.use.swordAmount, "swords");
       feeSpr.spriteId = 14;
       feeSpr.scale = new Vector3(0.8f, 0.8f, 0.8f);
       tempValue = 1 + Mathf.FloorToInt(gameState.Instance.tempDungeonNum * 0.1f);

@@ -29,25 +29,25 @@ public class heroContainer : MonoBehaviour {
     public int hp
     {
         get { return gameState.Instance.hp; }
-        set { int a = (int)value; gameState.Instance.hp = a; }
+        set { gameState.Instance.hp = value; }
     }
 
     public int attRate
     {
         get { return gameState.Instance.str; }
-        set { int a = (int)value; gameState.Instance.str = a; }
+        set { gameState.Instance.str = value; }
     }
 
     public float initiativeRate
     {
         get { return gameState.Instance.initiative; }
-        set { gameState.Instance.initiative = (int)Mathf.RoundToInt(value); }
+        set { gameState.Instance.initiative = Mathf.RoundToInt(value); }
     }
 
     public float critChance
     {
         get { return gameState.Instance.critChance; }
-        set { gameState.Instance.critChance = (int)Mathf.RoundToInt(value); }
+        set { gameState.Instance.critChance = Mathf.RoundToInt(value); }
     }
 
     public string _description
@@ -87,16 +87,12 @@ public class heroContainer : MonoBehaviour {
 
     private int calculateHP(int val)
     {
-        int a = val;
-
-        return a;
+        return val;
     }
 
     private int calculateAttackRate(int val)
     {
-        int a = val;
-
-        return a;
+        return val;
     }
 
     public struct statContainer

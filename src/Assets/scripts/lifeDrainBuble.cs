@@ -23,7 +23,7 @@ public class lifeDrainBuble : MonoBehaviour {
         yield return StartCoroutine(tween.use.moveByTime(transform, heroPos, 0.5f));
         
         GameObject o = dungeonManager.use.bloodSplatEffectPool.Spawn(new Vector3(transform.position.x, transform.position.y, -9.9f), Quaternion.identity);       
-        o.layer = 9;
+        o.layer = dungeonManager.guiLayerId;
         o.AddComponent<effectHandler>();
         o.GetComponent<effectHandler>().t = 1.5f;
         o.GetComponent<effectHandler>()._type = effectHandler.TYPE.bloodSplatEffect;

@@ -41,7 +41,7 @@ public class loadingSplash : MonoBehaviour {
 
         GameObject enemy = Instantiate(res.enemies[enemyNames[UnityEngine.Random.Range(0, enemyNames.Length)]], new Vector3(320, 540, -2), Quaternion.identity) as GameObject;
 
-        changeLayer(enemy, 9);
+        changeLayer(enemy, dungeonManager.guiLayerId);
         enemy.transform.parent = transform;
 
         enemy.GetComponent<monster>().enabled = false;

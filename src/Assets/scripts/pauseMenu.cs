@@ -144,7 +144,6 @@ public class pauseMenu:MonoBehaviour
 			i+=Time.deltaTime*rate;
 			
 			objSpr.color = new Color(objSpr.color.r, objSpr.color.g, objSpr.color.b, Mathf.Lerp(from, end, 1.0f - Mathf.Cos(i * Mathf.PI * 0.5f)));
-			objSpr.color = new Color(objSpr.color.r, objSpr.color.g, objSpr.color.b, Mathf.Lerp(from, end, 1.0f - Mathf.Cos(i * Mathf.PI * 0.5f)));
 			objSpr.color2 = new Color(objSpr.color2.r, objSpr.color2.g, objSpr.color2.b, Mathf.Lerp(from, end, 1.0f - Mathf.Cos(i * Mathf.PI * 0.5f)));
 			objSpr.Commit();
 			yield return true;

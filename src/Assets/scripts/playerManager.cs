@@ -427,7 +427,7 @@ public class playerManager : MonoBehaviour
     {
         Vector3 goalV3 = _cellTile.selfObject.transform.position;
         heroObj.transform.position = new Vector3(goalV3.x, goalV3.y + 15, 50+_cellTile.row*2);
-        Transform heroShadow=heroObj.transform.Find("shadow").transform;
+        Transform heroShadow=heroObj.transform.Find("shadow");
         heroShadow.position=new Vector3(heroShadow.position.x,heroShadow.position.y,_cellTile.selfObject.transform.position.z);
 
         if (heroObj.transform.position.y > 700)

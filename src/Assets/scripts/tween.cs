@@ -71,7 +71,7 @@ public class tween : MonoBehaviour
     {
         GameObject txtPrefab = Resources.Load("textObj") as GameObject;
         GameObject o = Instantiate(txtPrefab, new Vector3(320, 480, -1), Quaternion.identity) as GameObject;
-        o.layer = 9;
+        o.layer = dungeonManager.guiLayerId;
         tk2dTextMesh _text = o.GetComponent<tk2dTextMesh>();
         _text.text = textID;
         _text.useGradient = true;
@@ -103,7 +103,7 @@ public class tween : MonoBehaviour
 
         if (tempObjects.ContainsKey(eventName)) { DestroyObject(eventName); }
         tempObjects.Add(eventName, o);
-        Messenger.AddListener<string>("destroy_" + eventName.ToString(), DestroyObject);
+        Messenger.AddListener<string>("destroy_" + eventName, DestroyObject);
         float t = 0f;
         bool fadeIn = true;
         while (o)

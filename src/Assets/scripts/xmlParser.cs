@@ -29,8 +29,7 @@ public class xmlParser : MonoBehaviour {
         string path = currentPath + "/monsters/descriptions";
 
         XmlDocument xmlDoc = new XmlDocument();
-        TextAsset textAsset = new TextAsset();
-        textAsset = (TextAsset)Resources.Load(path, typeof(TextAsset));;
+        TextAsset textAsset = (TextAsset)Resources.Load(path, typeof(TextAsset));
         xmlDoc.LoadXml(textAsset.text);
 
         XmlNodeList ndList = xmlDoc.GetElementsByTagName("monster");
@@ -64,8 +63,7 @@ public class xmlParser : MonoBehaviour {
         string path = currentPath + "/heroes/" + heroName;
 
         XmlDocument xmlDoc = new XmlDocument();
-        TextAsset textAsset = new TextAsset();
-        textAsset = (TextAsset)Resources.Load(path, typeof(TextAsset));;
+        TextAsset textAsset = (TextAsset)Resources.Load(path, typeof(TextAsset));
         xmlDoc.LoadXml(textAsset.text);
 
         XmlNodeList ndList = xmlDoc.GetElementsByTagName("hero");
@@ -97,8 +95,7 @@ public class xmlParser : MonoBehaviour {
         string path = currentPath + "/loot/loot";
 
         XmlDocument xmlDoc = new XmlDocument();
-        TextAsset textAsset = new TextAsset();
-        textAsset = (TextAsset)Resources.Load(path, typeof(TextAsset));;
+        TextAsset textAsset = (TextAsset)Resources.Load(path, typeof(TextAsset));
         xmlDoc.LoadXml(textAsset.text);
 
         XmlNodeList ndList = xmlDoc.GetElementsByTagName("loot");
@@ -158,8 +155,7 @@ public class xmlParser : MonoBehaviour {
         print(path);
 
         XmlDocument xmlDoc = new XmlDocument();
-        TextAsset textAsset = new TextAsset();
-        textAsset = (TextAsset)Resources.Load(path, typeof(TextAsset));;
+        TextAsset textAsset = (TextAsset)Resources.Load(path, typeof(TextAsset));
         xmlDoc.LoadXml(textAsset.text);
 
         XmlNodeList ndList = xmlDoc.GetElementsByTagName("ability");
@@ -184,8 +180,7 @@ public class xmlParser : MonoBehaviour {
         string path = currentPath + "/skills/" + heroType + "/" + skillName;
 
         XmlDocument xmlDoc = new XmlDocument();
-        TextAsset textAsset = new TextAsset();
-        textAsset = (TextAsset)Resources.Load(path, typeof(TextAsset));;
+        TextAsset textAsset = (TextAsset)Resources.Load(path, typeof(TextAsset));
         xmlDoc.LoadXml(textAsset.text);
 
         XmlNodeList ndList = xmlDoc.GetElementsByTagName("skill");

@@ -72,7 +72,7 @@ public class menu_shop : MonoBehaviour {
         btnAt.additionalBlock = true;
         btnHp.additionalBlock = true;
 
-        curScript = (currencyController)guiController.use.showCurrency(dungeonManager.use.goldAmount,"coins");
+        curScript = guiController.use.showCurrency(dungeonManager.use.goldAmount,"coins");
 
 
         

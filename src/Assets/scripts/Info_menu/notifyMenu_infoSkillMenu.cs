@@ -178,7 +178,7 @@ public class notifyMenu_infoSkillMenu : MonoBehaviour {
         else
         {
 
-            skill.chance = 0f; skill.val = 0f;; skill.val2 = 0f; skill.val3 = 0f; skill.val4 = 0f;
+            skill.chance = 0f; skill.val = 0f; skill.val2 = 0f; skill.val3 = 0f; skill.val4 = 0f;
             for (int i = 1; i < skill.level; i++)
             {
                 skill.chance += skill.chanceModifier; skill.val += skill.valModifier;

@@ -239,7 +239,7 @@ public class gameState : MonoBehaviour
         yield return new WaitForSeconds(0.85f);
         yield return 0;
         //LOADING LEVEL
-        GameObject loadingMenu = Instantiate(res.menus["loadingSplash"] as GameObject, new Vector3(320f, 640f, -5f), Quaternion.identity) as GameObject;
+        GameObject loadingMenu = Instantiate(res.menus["loadingSplash"], new Vector3(320f, 640f, -5f), Quaternion.identity) as GameObject;
         Transform ct = GameObject.Find("mainCamera").transform;
         ct.position = new Vector3(0f, ct.position.y, ct.position.z);
 
@@ -286,7 +286,7 @@ public class gameState : MonoBehaviour
         yield return 0;
 
         //LOADING LEVEL
-        GameObject loadingMenu = Instantiate(res.menus["loadingSplash"] as GameObject, new Vector3(320f, 640f, -5f), Quaternion.identity) as GameObject;
+        GameObject loadingMenu = Instantiate(res.menus["loadingSplash"], new Vector3(320f, 640f, -5f), Quaternion.identity) as GameObject;
         Transform ct = GameObject.Find("mainCamera").transform;
         ct.position = new Vector3(0f, ct.position.y, ct.position.z);
 
@@ -358,7 +358,7 @@ public class gameState : MonoBehaviour
         print("---HERO CREATED---");
         hScript.weaponAction = hScript.nullAction;
         GameObject _guiBar = GameObject.Find("!gui");
-        btn_weaponLoot cell = (btn_weaponLoot)_guiBar.transform.Find("inv_weapon").GetComponent<btn_weaponLoot>();
+        btn_weaponLoot cell = _guiBar.transform.Find("inv_weapon").GetComponent<btn_weaponLoot>();
         if (cell._item != null)
         {
             cell.INI();
@@ -471,7 +471,7 @@ public class gameState : MonoBehaviour
         if (firstTime == 1)
         {
             yield return new WaitForSeconds(0.15f);
-            Instantiate(res.menus["notify_littleTut"] as GameObject, new Vector3(960, 480, -2f), Quaternion.identity);
+            Instantiate(res.menus["notify_littleTut"], new Vector3(960, 480, -2f), Quaternion.identity);
         }
         else
         {
@@ -488,7 +488,7 @@ public class gameState : MonoBehaviour
             yield return new WaitForSeconds(0.85f);
             yield return 0;
             //LOADING LEVEL
-            GameObject loadingMenu = Instantiate(res.menus["loadingSplash"] as GameObject, new Vector3(320f, 640f, -5f), Quaternion.identity) as GameObject;
+            GameObject loadingMenu = Instantiate(res.menus["loadingSplash"], new Vector3(320f, 640f, -5f), Quaternion.identity) as GameObject;
             Transform ct = GameObject.Find("mainCamera").transform;
             ct.position = new Vector3(0f, ct.position.y, ct.position.z);
 
@@ -558,7 +558,7 @@ public class gameState : MonoBehaviour
         print("---HERO CREATED---");
         hScript.weaponAction = hScript.nullAction;
         GameObject _guiBar = GameObject.Find("!gui");
-        btn_weaponLoot cell = (btn_weaponLoot)_guiBar.transform.Find("inv_weapon").GetComponent<btn_weaponLoot>();
+        btn_weaponLoot cell = _guiBar.transform.Find("inv_weapon").GetComponent<btn_weaponLoot>();
         if (cell._item != null)
         {
             cell.INI();
@@ -1015,7 +1015,7 @@ public class gameState : MonoBehaviour
     public void showDescription(int id, string descID, GameObject objPrefab)
     {
         //SHOW THIS MONSTER DESCRIPTION
-        GameObject obj = Instantiate(res.menus["notifyMenu_monsterHandbook"] as GameObject,
+        GameObject obj = Instantiate(res.menus["notifyMenu_monsterHandbook"],
                 new Vector3(320f, 480, 0f), Quaternion.identity) as GameObject;
 
         notifyMenu_monsterBook menu = obj.GetComponent<notifyMenu_monsterBook>();

@@ -97,7 +97,7 @@ public class guiController : MonoBehaviour {
 		yield return 0;
 	}
 	void initDamagePrefab(GameObject target){
-		target.layer = 9;
+		target.layer = dungeonManager.guiLayerId;
 		tk2dTextMesh _text =target.GetComponent<tk2dTextMesh>();
 		GameObject fontHolder = (GameObject)Resources.Load("collections/dungelot_fontdata");
 		_text.font = fontHolder.GetComponent<tk2dFontData>();
@@ -154,7 +154,7 @@ public class guiController : MonoBehaviour {
 			spr.SwitchCollectionAndSprite (dungeonManager.use.sprDatas [2], 0);
 			spr.spriteId = spr.GetSpriteIdByName (sprID);
 			oList.Add(o);
-			o.layer = 9;
+			o.layer = dungeonManager.guiLayerId;
 			o.transform.position = new Vector3(o.transform.position.x,o.transform.position.y,-9);
 			spr.scale = new Vector3(sc,sc,sc);
 
@@ -517,7 +517,7 @@ public class guiController : MonoBehaviour {
 			{
 				Ray ray=guiCam.ScreenPointToRay(Input.mousePosition);
 				RaycastHit hit;	
-				if(Physics.Raycast(ray,out hit,Mathf.Infinity,1<<14)){
+				if(Physics.Raycast(ray,out hit,Mathf.Infinity,1<<dungeonManager.guiActionBarId)){
 					int cellID = System.Convert.ToInt32(hit.collider.name.Split('_')[1]);
 					btnPressed = true;
 					yield return StartCoroutine(gameState.Instance.actionBarCells[cellID].handleClick());

@@ -122,7 +122,7 @@ public class anvil_miniGame : MonoBehaviour {
 		} else {
 			cursor.localPosition = new Vector3 (565, cursor.localPosition.y, cursor.localPosition.z);
 		}
-		halfDimensionVal = (float)(sideSize * 10f);
+		halfDimensionVal = sideSize * 10f;
 		progressBar.sprite.dimensions = new Vector2(halfDimensionVal * 2, 50);
 		progressBar.spriteBonus.dimensions = new Vector2(halfDimensionVal / 3 * 2, 50);
 

@@ -123,7 +123,7 @@ public class skeletonMage : monster {
 		}
 		
 		
-		if((int)target==0)
+		if(target == TARGET.hero)
 		{
 			Vector3 pPos = playerHero.selfTransform.position;
 			

@@ -16,7 +16,7 @@ public class rewardChest : baseObject
         tempPos = gameObject.transform.position;
         Vector3 pos = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, parentTile.selfObject.transform.position.z - 0.2f);
         gameObject.transform.position = pos + new Vector3(0, -3, 0.1f);
-        GameObject go = Instantiate((Object)res.tempObjects["arenaDoor"], pos, Quaternion.identity) as GameObject;
+        GameObject go = Instantiate(res.tempObjects["arenaDoor"], pos, Quaternion.identity) as GameObject;
         arenaDoor scriptDoor = go.GetComponent<arenaDoor>();
         scriptDoor.StartCoroutine(scriptDoor.coClick());
         scriptDoor.isActive = true;
@@ -40,7 +40,7 @@ public class rewardChest : baseObject
         selfSprite.spriteId = selfSprite.GetSpriteIdByName("rewardChestOpened");
 		dungeonManager.use.chestEffectPool.Spawn(new Vector3(gameObject.transform.position.x, gameObject.transform.position.y + 20, -9.9f), Quaternion.identity);
         yield return new WaitForSeconds(0.3f);
-        Instantiate((Object)res.menus["menu_arenaFinished"], new Vector3(-475f,480f,0f),Quaternion.identity);
+        Instantiate(res.menus["menu_arenaFinished"], new Vector3(-475f,480f,0f),Quaternion.identity);
 
         
        

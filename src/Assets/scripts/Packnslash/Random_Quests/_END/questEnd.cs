@@ -107,7 +107,7 @@ public class questEnd : base_messenger
 
     public override IEnumerator Start()
     {
-        Instantiate((Object)res.tempObjects["particle"], new Vector3(transform.position.x, transform.position.y + 300f, -8f), Quaternion.identity);
+        Instantiate(res.tempObjects["particle"], new Vector3(transform.position.x, transform.position.y + 300f, -8f), Quaternion.identity);
         menu.transform.position = new Vector3(menu.transform.position.x, menu.transform.position.y, menu.transform.position.z);
         foreach (monster m in dungeonManager.use.activeMobs.Values)
         {

@@ -145,7 +145,7 @@ public class gui_salvageMenu : MonoBehaviour {
 					
 						if (Physics.Raycast(ray, out hit, Mathf.Infinity))
 						{		
-								switch(hit.collider.name.ToString())
+								switch(hit.collider.name)
 								{
 									case "salvageBtn_hearts":									
 											StartCoroutine(chhoseAtr(type, heartBtn.transform));																			

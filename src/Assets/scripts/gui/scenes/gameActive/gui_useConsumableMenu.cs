@@ -99,7 +99,7 @@ public class gui_useConsumableMenu : MonoBehaviour {
 
 	public IEnumerator salvageRune()
 	{
-		GameObject _salvageMenu = (GameObject)Instantiate (guiController.use.note_menus["menu_salvage"], new Vector3 (0, 480, 0), Quaternion.identity) as GameObject;
+		GameObject _salvageMenu = (GameObject)Instantiate (guiController.use.note_menus["menu_salvage"], new Vector3 (0, 480, 0), Quaternion.identity);
 		
 		Transform cam = Camera.main.transform;
 		_salvageMenu.transform.parent = cam;
@@ -231,11 +231,11 @@ public class gui_useConsumableMenu : MonoBehaviour {
 		btnScript.btnActionID = "salvage_rune";
 		if(_item.salvage_type == item_loot.SALVAGE_TYPE.hearts)
 		{			
-			btnScript.selfSprite.spriteId = btnScript.selfSprite.GetSpriteIdByName("salvageIcon");;
+			btnScript.selfSprite.spriteId = btnScript.selfSprite.GetSpriteIdByName("salvageIcon");
 		}
 		else if(_item.salvage_type == item_loot.SALVAGE_TYPE.gold)
 		{
-			btnScript.selfSprite.spriteId = btnScript.selfSprite.GetSpriteIdByName("salvageCoinIcon");;
+			btnScript.selfSprite.spriteId = btnScript.selfSprite.GetSpriteIdByName("salvageCoinIcon");
 		}
 		dungeonGenerator.use.StartCoroutine(soundManager.Instance.playSound(res.music["scroll"]));
 		

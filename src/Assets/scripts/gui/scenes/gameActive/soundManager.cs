@@ -96,7 +96,7 @@ public class soundManager : MonoBehaviour {
 	{		
 		if(_mute) yield break;
 				
-		GameObject o = (GameObject)gameState.Instance.audioPool.Spawn(new Vector3(0,0,0), Quaternion.identity);
+		GameObject o = gameState.Instance.audioPool.Spawn(new Vector3(0,0,0), Quaternion.identity);
 		AudioSource _sorce =  o.GetComponent<AudioSource>();
 		
 		_sorce.mute = _mute;
@@ -118,7 +118,7 @@ public class soundManager : MonoBehaviour {
 	{
 		if(_mute) return null;
 				
-		GameObject o = (GameObject)gameState.Instance.audioPool.Spawn(new Vector3(0,0,0), Quaternion.identity);
+		GameObject o = gameState.Instance.audioPool.Spawn(new Vector3(0,0,0), Quaternion.identity);
 		AudioSource _sorce =  o.GetComponent<AudioSource>();
 		
 		_sorce.mute = _mute;
