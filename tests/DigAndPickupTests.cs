@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 12 (dig), 13 (pick up) and 14 (traps): pressing the grid's cells of dungeon 1 through the game's own click handling.
+// Digging, picking up and traps: pressing the grid's cells of dungeon 1 through the game's own click handling.
 public class DigAndPickupTests
 {
     static cellTile ClosedFreeCell() { return Play.FindCell(c => !c.opened && c.passible && !c.blocked && c._contains == cellTile.CONTAINS.nothing && c.container == null); }

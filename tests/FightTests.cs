@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Job 15 (fight) and the rules it rests on: initiative order, crit and miss, blocking, poison counting.
+// The fight and the rules it rests on: initiative order, crit and miss, blocking, poison counting.
 public class FightTests
 {
     [Fact]
@@ -111,7 +111,7 @@ public class FightTests
         Assert.Empty(Host.errors);
     }
 
-    // battleManager.performAttack (a round that no press starts today) frees the fight when it ends early: the monster striking first is turned into a sheep.
+    // battleManager.performAttack (a round that no press starts) frees the fight when it ends early: the monster striking first is turned into a sheep.
     [Fact]
     public void PerformAttackFreesTheFightWhenTheMonsterIsGone()
     {

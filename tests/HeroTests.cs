@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 17: each hero's combat skills and the skill-4 stat bonus, the four weapon charges, the alchemist's pet; seeded runs, cells pressed.
+// Each hero's combat skills and the skill-4 stat bonus, the four weapon charges, the alchemist's pet; seeded runs, cells pressed.
 public class HeroTests
 {
     static int Hearts { get { return gameState.Instance.hp; } }
@@ -138,7 +138,7 @@ public class HeroTests
         Assert.Empty(Host.errors);
     }
 
-    // paladin.AttackBack, the counter-blow (goblin.Attack_double, which nothing starts today, calls it), plays the attack.
+    // paladin.AttackBack, the counter-blow (goblin.Attack_double, which nothing starts, calls it), plays the attack.
     [Fact]
     public void PaladinCounterBlowPlaysItsAttack()
     {

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Job 19: the inventory's slots, their menu (use_rune casts each scroll kind, salvage_rune sells, a press beside the menu cancels), the antidote and mood buttons.
+// The inventory's slots, their menu (use_rune casts each scroll kind, salvage_rune sells, a press beside the menu cancels), the antidote and mood buttons.
 public class InventoryTests
 {
     static btn_spellLoot Spell(int i) { return gameState.Instance.inventory_spells[i]; }

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Job 21: the level start events, met on a saved run continued at dungeon 2 (button g_continue) on a seeded Random.
+// The level start events, met on a saved run continued at dungeon 2 (button g_continue) on a seeded Random.
 public class LevelEventTests
 {
     static string Message(string menu)

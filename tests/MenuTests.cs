@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Jobs 2 to 8 and 10: the main menu (level 1 as the example builds it), driven by the game's own buttons.
+// The main menu (level 1 as the example builds it), driven by the game's own buttons.
 public class MenuTests
 {
     // A fresh world past the first start, with the given progress saved, booted to the main menu.

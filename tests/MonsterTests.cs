@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 16: each monster kind's own ability, elites, the two bosses and their artifacts, met on seeded runs and fought by pressing their cells.
+// Each monster kind's own ability, elites, the two bosses and their artifacts, met on seeded runs and fought by pressing their cells.
 public class MonsterTests
 {
     // A paladin run (Battle Manual at level 4: 85 hearts, attack 4) on dungeon 1 whose monsters are of the given kinds (all kinds of dungeon 1 when none);

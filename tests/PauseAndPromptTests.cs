@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Jobs 23 (pause), 24 (monster handbook), 25 (achievements) and 26 (rate and Facebook prompts), through the example's scenes and the game's own buttons and cells.
+// Pause, the monster handbook, achievements and the rate and Facebook prompts, through the example's scenes and the game's own buttons and cells.
 public class PauseAndPromptTests
 {
     static bool ShownMenu(string name) { return Host.Objects.Any(g => g.active && g.name == name + "(Clone)"); }

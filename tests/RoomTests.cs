@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Job 20: the special rooms, each placed with the generator's own methods on a seeded run (or met where a seeded level holds it)
+// The special rooms, each placed with the generator's own methods on a seeded run (or met where a seeded level holds it)
 // and driven through the cells and the room's buttons.
 public class RoomTests
 {
@@ -177,7 +177,7 @@ public class RoomTests
         Assert.Empty(Host.errors);
     }
 
-    // Random.seed before AddSpirit picks the kind: 0 shield, 5 fire, 0 healer ... as AddSpirit's own Random.Range(0, 3) falls.
+    // Random.seed before AddSpirit picks the kind: 1 shield, 5 fire, 0 healer ... as AddSpirit's own Random.Range(0, 3) falls.
     static cellTile SpiritRun(int kindSeed, out cellTile monsterCell)
     {
         cellTile c = Run(3);

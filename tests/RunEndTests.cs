@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Job 18 (key and exit) and job 22 (death and the end of a run), through the example's scenes and the game's own buttons and cells.
+// Key and exit, death and the end of a run, through the example's scenes and the game's own buttons and cells.
 public class RunEndTests
 {
     static int Distance(cellTile a, cellTile b) { return System.Math.Abs(a.row - b.row) + System.Math.Abs(a.column - b.column); }

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Jobs 1, 9 and 11: from level 0 through the example's scenes and the game's own buttons.
+// Boot, a new run and the generated level: from level 0 through the example's scenes and the game's own buttons.
 public class StartTests
 {
     [Fact]

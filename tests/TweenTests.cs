@@ -1,10 +1,10 @@
 using UnityEngine;
 using Xunit;
 
-// The level's shared tweens that no job calls yet, started on tween.use in the main menu.
+// The level's shared tweens that nothing in the game starts, started on tween.use in the main menu.
 public class TweenTests
 {
-    // A second spark on the same sprite takes over: the first one's fade-out no longer hides the sprite halfway through it.
+    // A second spark on the same sprite takes over: the first one's fade-out does not hide the sprite halfway through it.
     [Fact]
     public void ASecondSparkOnTheSameSpriteTakesOverTheFirst()
     {

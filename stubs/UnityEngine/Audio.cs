@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.AudioSource, AudioClip and AudioListener (Unity 4 API): keeps what is set and whether it plays; blank clips last 0 s.
+// Stand-in for UnityEngine.AudioSource, AudioClip, AudioListener and TextAsset (Unity 4 API): keeps what is set and whether it plays; blank clips last 0 s; a TextAsset holds its text.
 namespace UnityEngine
 {
     public class AudioClip : Object

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-//counters of the run and the progress (percent) of each reported achievement; no platform service
+//counters of the run and the progress (percent) of each reported achievement
 public class achieveState : MonoBehaviour {
 	private static achieveState instance;
 
